@@ -65,7 +65,7 @@ public class CustomUnityAnalytics : MonoBehaviour
     /// logExitBlock decides whether leaving this scene also reports the playhead band in which the
     /// user left.
     /// </summary>
-    public static void LogSceneEnter(string SceneName, bool logExitBlock)
+    public static void LogSceneEnter(string SceneName, bool logExitBlock = false)
     {
         Debug.Log("CustomUnityAnalytics LogSceneEnter " + SceneName);
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Edits to texture, colour, tiling and offset are queued and applied in Update only when something

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using Object = UnityEngine.Object;
 using URandom = UnityEngine.Random;
-using MiniJSON;
 
 /// <summary>
 /// Flat-screen menu controller: runs the disclaimer and viewer-choice flow at start, opens and

@@ -388,7 +388,7 @@ public class SceneManager3D : MonoBehaviour
 			PopupCover.OpenCloseObjectAnimation();
 		}
 
-		if (MainController.DisableDownloadOverCell) 
+		if (!MainController.DisableDownloadOverCell) 
 		{
 			WifiPopup.GetComponent<EasyTween>().OpenCloseObjectAnimation();
 			WifiPopup.transform.FindChild("Box").GetComponent<EasyTween>().OpenCloseObjectAnimation ();
@@ -826,9 +826,8 @@ public class SceneManager3D : MonoBehaviour
 		
 		if (!MainController.HasDisclaimerBeenAgreed && MainController.ShowDisclaimer)
 		{
-			// This path uses MainController.Disclaimer, while CheckDisclaimer uses Disclaimer3D.
 			// Unlike CheckDisclaimer, it leaves PopupCover untouched.
-			yield return DisclaimerDLE.Init(MainController.Disclaimer, this);
+			yield return DisclaimerDLE.Init(MainController.Disclaimer3D, this);
 			Disclaimer.SetActive(true);
 			Disclaimer.GetComponent<EasyTween>().OpenCloseObjectAnimation();
 			Disclaimer.transform.FindChild("Box").GetComponent<EasyTween>().OpenCloseObjectAnimation();

@@ -176,11 +176,11 @@ public class SettingsManager : MonoBehaviour {
     /// </summary>
     public void OnMenuOpenFinish ()
     {
-        // Credits is not in this list and stays active.
         Legal.SetActive(false);
         Partners.SetActive(false);
         About.SetActive(false);
         Feedback.SetActive(false);
+        Credits.SetActive(false);
     }
 
     public void OnMenuCloseFinish ()
@@ -198,6 +198,7 @@ public class SettingsManager : MonoBehaviour {
         Partners.SetActive(false);
         About.SetActive(false);
         Feedback.SetActive(false);
+        Credits.SetActive(false);
     }
 
 	public void UpdateVRStatusText()

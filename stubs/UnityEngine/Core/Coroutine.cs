@@ -1,0 +1,94 @@
+// Stand-in for the Unity engine (UnityEngine): coroutines and the instructions they yield.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	// Base of the engine's asynchronous operations (a web request's operation derives from it).
+	public class AsyncOperation : YieldInstruction
+	{
+		protected bool done;
+		protected float prog;
+		public virtual bool isDone { get { return done; } }
+		public virtual float progress { get { return prog; } }
+	}
+
+	// A running coroutine: a stack of enumerators (a yielded IEnumerator runs on top until it ends).
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator root;
+		internal string method;
+		internal bool finished;
+		internal object wait;
+		internal float resumeAt;
+		internal int lastFrame;
+		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+		{
+			if(routine == null) return null;
+			if(!owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
+			Coroutine c = new Coroutine { owner = owner, root = routine, method = method };
+			c.stack.Push(routine);
+			EngineHost.coroutines.Add(c);
+			c.Step();
+			return c;
+		}
+
+		internal void Stop()
+		{
+			finished = true;
+			EngineHost.coroutines.Remove(this);
+		}
+
+		internal static void StopWhere(Predicate<Coroutine> match)
+		{
+			foreach(Coroutine c in EngineHost.coroutines.FindAll(match)) c.Stop();
+		}
+
+		// Whether the yielded instruction lets the coroutine go on (end-of-frame waits resume elsewhere).
+		internal bool Ready()
+		{
+			if(wait is WaitForEndOfFrame) return false;
+			if(wait is Coroutine) return ((Coroutine)wait).finished;
+			if(wait is AsyncOperation) return ((AsyncOperation)wait).isDone;
+			if(lastFrame == Time.frameCount) return false;
+			return !(wait is WaitForSeconds) || Time.time >= resumeAt;
+		}
+
+		// Runs until the next yield (or the end).
+		internal void Step()
+		{
+			lastFrame = Time.frameCount;
+			while(!finished)
+			{
+				if(stack.Count == 0) { Stop(); return; }
+				IEnumerator top = stack.Peek();
+				bool more;
+				try { more = top.MoveNext(); }
+				catch(Exception e) { Debug.LogException(e); Stop(); return; }
+				if(!more) { stack.Pop(); continue; }
+				wait = top.Current;
+				if(wait is IEnumerator) { stack.Push((IEnumerator)wait); continue; }
+				if(wait is WaitForSeconds) resumeAt = Time.time + ((WaitForSeconds)wait).seconds;
+				return;
+			}
+		}
+	}
+}
