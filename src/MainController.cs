@@ -187,7 +187,10 @@ public class MainController : MonoBehaviour {
         SceneManager3D menu3D = FindObjectOfType<SceneManager3D>();
 
         if (!contentReady) {
-            if (ShowNoConnection && preload != null && preload.NoConnectionPopup != null) preload.ShowNoConnection();
+            if (ShowNoConnection && preload != null && preload.NoConnectionPopup != null) {
+                Debug.Log("MainController StartLoadedScene no content, ShowNoConnection " + loadedScene);
+                preload.ShowNoConnection();
+            }
         } else if (preload != null) {
             Debug.Log("MainController StartLoadedScene Preload " + loadedScene);
             preload.Init();

@@ -246,7 +246,7 @@ public class VideoPlayerSceneMananger : MonoBehaviour
                 MediaPlayer.Pause();
             }
         }
-        else
+        else if (!isAppPaused)
         {
             if (MediaPlayer.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.READY ||
                 MediaPlayer.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED ||

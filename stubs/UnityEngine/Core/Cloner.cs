@@ -75,6 +75,20 @@ namespace UnityEngine
 			return go;
 		}
 
+		// As the engine's serializer does for a new script: serialized arrays, lists and [Serializable] classes are never null.
+		internal static void InitSerialized(Component c)
+		{
+			for(Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach(FieldInfo f in t.GetFields(Fields))
+				{
+					Type ft = f.FieldType;
+					if(f.IsLiteral || f.IsInitOnly || f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					if(ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if(ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Create(ft));
+					else if(ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false)) f.SetValue(c, Create(ft));
+				}
+		}
+
 		static object Create(Type type)
 		{
 			try { return Activator.CreateInstance(type, true); }

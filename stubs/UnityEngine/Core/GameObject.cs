@@ -67,6 +67,7 @@ namespace UnityEngine
 				foreach(Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					if(req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Cloner.InitSerialized(c);
 			Attach(c);
 			EngineHost.Activate(c);
 			return c;

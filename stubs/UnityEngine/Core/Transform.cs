@@ -159,8 +159,9 @@ namespace UnityEngine
 		// Puts another transform (a RectTransform) in this one's place: same values, parent, children.
 		internal void ReplaceWith(Transform t)
 		{
-			t.lp = lp; t.lr = lr; t.ls = ls;
+			t.lr = lr; t.ls = ls;
 			t.parentT = parentT;
+			t.LocalPos = LocalPos;
 			if(parentT != null) parentT.children[parentT.children.IndexOf(this)] = t;
 			foreach(Transform c in children) { c.parentT = t; t.children.Add(c); }
 			t.go = go; t.seq = seq;
