@@ -50,7 +50,7 @@ public static class ExampleApp
 
 		bool android = Platform == MainController.Platforms.Android || Platform == MainController.Platforms.GearVR;
 		Application.platform = android ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer;
-		VRDevice.model = Platform == MainController.Platforms.Vive ? "Vive MV" :
+		VRDevice.model = Platform == MainController.Platforms.Vive ? "Vive MV" : Platform == MainController.Platforms.GearVR ? "GearVR" :
 			Platform == MainController.Platforms.Android ? "" : "Oculus Rift CV1";
 
 		EngineHost.RegisterScene("PreloadCB", PreloadScenes.PreloadCB);
@@ -85,7 +85,8 @@ public static class ExampleApp
 				EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture), Delta);
 				return;
 			case "show":
-				Show(Find(arg), "");
+				if(Find(arg) == null) Console.WriteLine("ExampleApp show: no object at " + arg);
+				else Show(Find(arg), "");
 				return;
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -198,17 +199,16 @@ public static class ExampleApp
 		method.Invoke(target, args);
 	}
 
-	// The object's and its children's active state and texts, one a line
+	// The object's and its children's active state and texts (fields' texts, progress fills), one
+	// a line; an inactive child's own children are left out
 	static void Show(GameObject go, string indent)
 	{
-		if(go == null)
-		{
-			Console.WriteLine("ExampleApp show: no object");
-			return;
-		}
 		Text text = go.GetComponent<Text>();
-		Console.WriteLine(indent + go.name + (go.activeSelf ? "" : " (inactive)") + (text != null ? ": " + text.text : ""));
-		for(int i = 0; i < go.transform.childCount; i++)
+		InputField field = go.GetComponent<InputField>();
+		Image image = go.GetComponent<Image>();
+		Console.WriteLine(indent + go.name + (go.activeSelf ? "" : " (inactive)") + (text != null ? ": " + text.text : "") +
+			(field != null ? ": " + field.text : "") + (image != null && image.fillAmount < 1 ? ": " + image.fillAmount : ""));
+		for(int i = 0; go.activeSelf && i < go.transform.childCount; i++)
 		{
 			Show(go.transform.GetChild(i).gameObject, indent + "  ");
 		}
@@ -225,16 +225,13 @@ public static class ExampleApp
 		}
 		Start(platform, content, data);
 
+		// Until quit, the app quitting itself, or the end of input, which quits as the engine does
 		string line;
-		while((line = Console.ReadLine()) != null)
+		while(!Application.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			Console.WriteLine("> " + line);
+			if(line.Trim() == "quit") break;
 			Command(line);
-			if(line.Trim() == "quit" || Application.QuitRequested)
-			{
-				if(line.Trim() != "quit") EngineHost.Quit();
-				return 0;
-			}
 		}
 		EngineHost.Quit();
 		return 0;

@@ -207,17 +207,19 @@ public static class Menu2DScene
 		tm.MoreDetailsDescription = B.Text("Description", more).gameObject;
 		tm.MoreDetailsSize = B.Text("Size", more).gameObject;
 		tm.MoreDetailsDuration = B.Text("Duration", more).gameObject;
-		tm.MoreDetailsDownloading = B.Ui("Downloading", more);
+		// Saved showing Play (what a baked file, which no download status covers, keeps).
+		tm.MoreDetailsDownloading = B.Ui("Downloading", more, false);
 		tm.MoreDetailsDownloadingProgress = B.Image("Progress", tm.MoreDetailsDownloading.transform);
-		tm.MoreDetailsComing = B.Ui("Coming", more);
+		tm.MoreDetailsComing = B.Ui("Coming", more, false);
 		B.Text("Text", tm.MoreDetailsComing.transform);
 		tm.MoreDetailsQueued = B.Text("Queued", more, "Queued").gameObject;
-		tm.MoreDetailsDownload = B.Button("Download", more, tm, "StartDownload").gameObject;
-		tm.MoreDetailsCancel = B.Button("Cancel", more, tm, "CancelDownload").gameObject;
-		tm.MoreDetailsRemove = B.Button("Remove", more, tm, "RemoveFile").gameObject;
+		tm.MoreDetailsQueued.SetActive(false);
+		tm.MoreDetailsDownload = B.Button("Download", more, tm, "StartDownload", null, false).gameObject;
+		tm.MoreDetailsCancel = B.Button("Cancel", more, tm, "CancelDownload", null, false).gameObject;
+		tm.MoreDetailsRemove = B.Button("Remove", more, tm, "RemoveFile", null, false).gameObject;
 		tm.MoreDetailsPlay = B.Button("Play", more, tm, "PlayFile").gameObject;
 		tm.BookNowPlay = B.Button("BookNowPlay", more, tm, "BookNow").gameObject;
-		tm.BookNowDownload = B.Button("BookNowDownload", more, tm, "BookNow").gameObject;
+		tm.BookNowDownload = B.Button("BookNowDownload", more, tm, "BookNow", null, false).gameObject;
 		tm.MoreDetailsShare = B.Button("Share", more, tm, "ShareFile").gameObject;
 
 		tm.StatusHolder = Top(B.Ui("StatusHolder", tile.transform), 120);
