@@ -69,6 +69,9 @@ public abstract class Harness : IDisposable
 		for(int i = 0; i < n; i++) EngineHost.Frame(Dt);
 	}
 
+	/// <summary>Frames of Dt until `seconds` of game time passed.</summary>
+	public static void Run(float seconds) => EngineHost.Run(seconds, Dt);
+
 	/// <summary>Frames until done() holds, for at most `seconds` of real time (transfers run on other threads).</summary>
 	public static bool Until(Func<bool> done, float seconds = 10)
 	{
@@ -100,7 +103,7 @@ public abstract class Harness : IDisposable
 
 	public virtual void Dispose()
 	{
-		Console.SetOut(console); File.WriteAllText("/tmp/trlog-" + GetType().Name + ".txt", Log); //DBG
+		Console.SetOut(console);
 		EngineHost.Reset();
 		try { Directory.Delete(Data, true); } catch(IOException) { }
 	}

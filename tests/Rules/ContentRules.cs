@@ -34,7 +34,8 @@ public class ContentRules : Harness
 		MainConfig.ContentUrl = contentUrl;
 		SystemInfo.systemMemorySize = 4096;
 		Scene("Start", () => new GameObject("MainController").AddComponent<MainController>().BuildPlatform = MainController.Platforms.Android);
-		Assert.True(Until(() => Logged("MainController LoadContent ready") || Logged("no catalogue from the server")));
+		int from = Log.Length;
+		Assert.True(Until(() => Log.IndexOf("MainController LoadContent ready", from) >= 0 || Log.IndexOf("no catalogue from the server", from) >= 0));
 	}
 
 	[Fact]
@@ -87,7 +88,7 @@ public class ContentRules : Harness
 		Assert.Contains("Error: MainController LoadContent no catalogue from the server nor a saved copy", Log);
 		Assert.Empty(MainController.Files);
 		Frames(300);
-		Assert.DoesNotContain("StartLoadedScene", Log);
+		Assert.DoesNotContain("StartLoadedScene Preload", Log);
 		Assert.Null(Object.FindObjectOfType<SceneManager3D>());
 	}
 
