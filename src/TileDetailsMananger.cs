@@ -74,13 +74,13 @@ public class TileDetailsMananger : MonoBehaviour
 			float dlProgress = DownloadFileManager.GetDownloadProgress(TileData.id);
 			// Clamped to at least 0.01 so the bar is visible as soon as downloading starts.
 			MoreDetailsDownloadingProgress.fillAmount = Mathf.Clamp(dlProgress, 0.01f, 1f);
-		} else if(status == ManagedFile.DownloadStatus.Downloaded) {
+		} else if(status == ManagedFile.DownloadStatus.Downloaded || status == ManagedFile.DownloadStatus.Baked) {
 			MoreDetailsComing.SetActive(false);
 			MoreDetailsDownload.SetActive(false);
 			MoreDetailsQueued.SetActive(false);
 			MoreDetailsDownloading.SetActive(false);
 			MoreDetailsCancel.SetActive(false);
-			MoreDetailsRemove.SetActive(true);
+			MoreDetailsRemove.SetActive(status == ManagedFile.DownloadStatus.Downloaded);
 			MoreDetailsPlay.SetActive(true);
 			MoreDetailsDownloadingProgress.fillAmount = 0f;
 		}
