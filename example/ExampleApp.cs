@@ -30,11 +30,7 @@ public static class ExampleApp
 		EngineHost.Reset();
 		Platform = (MainController.Platforms)Enum.Parse(typeof(MainController.Platforms), platform, true);
 
-		if(data == null)
-		{
-			data = Path.Combine(Path.GetTempPath(), "example-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-		}
-		data = Path.GetFullPath(data);
+		data = Path.GetFullPath(data ?? Path.Combine(Path.GetTempPath(), "example-" + Guid.NewGuid().ToString("N").Substring(0, 8)));
 		Directory.CreateDirectory(data);
 		Console.WriteLine("ExampleApp data folder " + data);
 		Application.persistentDataPath = data;
@@ -85,8 +81,9 @@ public static class ExampleApp
 				EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture), Delta);
 				return;
 			case "show":
-				if(Find(arg) == null) Console.WriteLine("ExampleApp show: no object at " + arg);
-				else Show(Find(arg), "");
+				GameObject shown = Find(arg);
+				if(shown == null) Console.WriteLine("ExampleApp show: no object at " + arg);
+				else Show(shown, "");
 				return;
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -132,32 +129,10 @@ public static class ExampleApp
 	/// </summary>
 	public static GameObject Find(string path)
 	{
-		string[] names = path.Split('/');
-		foreach(GameObject root in EngineHost.Roots.ToArray())
-		{
-			if(root == null || root.name != names[0])
-			{
-				continue;
-			}
-			Transform t = root.transform;
-			for(int i = 1; t != null && i < names.Length; i++)
-			{
-				Transform found = null;
-				for(int c = 0; c < t.childCount && found == null; c++)
-				{
-					if(t.GetChild(c).name == names[i])
-					{
-						found = t.GetChild(c);
-					}
-				}
-				t = found;
-			}
-			if(t != null)
-			{
-				return t.gameObject;
-			}
-		}
-		return null;
+		string[] names = path.Split(new[] { '/' }, 2);
+		Transform found = EngineHost.Roots.Where(r => r != null && r.name == names[0])
+			.Select(r => names.Length == 1 ? r.transform : r.transform.Find(names[1])).FirstOrDefault(t => t != null);
+		return found == null ? null : found.gameObject;
 	}
 
 	// A pointer pressed and released on the object: the handlers up its hierarchy get down, up and click

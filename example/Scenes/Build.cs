@@ -10,30 +10,24 @@ public static class Build
 {
 	public static GameObject Go(string name, Transform parent = null, bool active = true)
 	{
-		GameObject go = new GameObject(name);
-		if(parent != null)
-		{
-			go.transform.SetParent(parent, false);
-		}
-		go.SetActive(active);
-		return go;
+		return Place(new GameObject(name), parent, active);
 	}
 
 	public static GameObject Ui(string name, Transform parent = null, bool active = true, float width = 100, float height = 100)
 	{
-		GameObject go = new GameObject(name, typeof(RectTransform));
+		GameObject go = Place(new GameObject(name, typeof(RectTransform)), parent, active);
+		((RectTransform)go.transform).sizeDelta = new Vector2(width, height);
+		return go;
+	}
+
+	static GameObject Place(GameObject go, Transform parent, bool active)
+	{
 		if(parent != null)
 		{
 			go.transform.SetParent(parent, false);
 		}
-		((RectTransform)go.transform).sizeDelta = new Vector2(width, height);
 		go.SetActive(active);
 		return go;
-	}
-
-	public static T Add<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
 	}
 
 	public static Text Text(string name, Transform parent, string text = "")
@@ -48,21 +42,10 @@ public static class Build
 		return Ui(name, parent, active).AddComponent<Image>();
 	}
 
-	public static Button Button(string name, Transform parent, Object target, string method, object argument = null, bool active = true)
+	public static Button Button(string name, Transform parent, Object target, string method, bool active = true)
 	{
-		Image image = Image(name, parent, active);
-		Button button = image.gameObject.AddComponent<Button>();
-		if(target != null)
-		{
-			if(argument == null)
-			{
-				button.onClick.AddPersistentListener(target, method);
-			}
-			else
-			{
-				button.onClick.AddPersistentListener(target, method, argument);
-			}
-		}
+		Button button = Image(name, parent, active).gameObject.AddComponent<Button>();
+		button.onClick.AddPersistentListener(target, method);
 		return button;
 	}
 
@@ -81,6 +64,17 @@ public static class Build
 	}
 
 	/// <summary>
+	/// A popup as the scenes hold them: a hidden object with a tween and a hidden child "Box" with its
+	/// own; returns the Box. The popup's tween ends are wired as Tween wires them.
+	/// </summary>
+	public static Transform Popup(string name, Transform parent, Object target = null, string openEnd = null, string closeEnd = null)
+	{
+		GameObject popup = Ui(name, parent, false);
+		Tween(popup, target, openEnd, closeEnd);
+		return Tween(Ui("Box", popup.transform, false)).transform;
+	}
+
+	/// <summary>
 	/// The inactive root holding this scene's prefab templates.
 	/// </summary>
 	public static Transform Prefabs()
@@ -89,10 +83,9 @@ public static class Build
 		return (holder != null ? holder : Go("Prefabs", null, false)).transform;
 	}
 
-	public static GameObject SceneTransitionObject()
+	public static SceneTransition SceneTransitionObject()
 	{
-		GameObject go = Go("SceneTransitionObject");
-		SceneTransition transition = go.AddComponent<SceneTransition>();
+		SceneTransition transition = Go("SceneTransitionObject").AddComponent<SceneTransition>();
 
 		GameObject canvas = Ui("CoverCanvas", Prefabs());
 		Image("Cover", canvas.transform).color = Color.black;
@@ -103,14 +96,12 @@ public static class Build
 		face.AddComponent<MeshRenderer>();
 		face.AddComponent<MaterialManager>();
 		transition.CoverCubePrefab = cube;
-		return go;
+		return transition;
 	}
 
-	public static GameObject MainControllerObject(MainController.Platforms platform)
+	public static void MainControllerObject(MainController.Platforms platform)
 	{
-		GameObject go = Go("MainController");
-		go.AddComponent<MainController>().BuildPlatform = platform;
-		return go;
+		Go("MainController").AddComponent<MainController>().BuildPlatform = platform;
 	}
 
 	/// <summary>

@@ -16,7 +16,7 @@ public static class Menu2DScene
 		GameObject camera2D = B.Go("Camera2D");
 		camera2D.tag = "MainCamera";
 		camera2D.AddComponent<Camera>();
-		Rig.Cameras(false, camera2D);
+		Rig.Cameras(camera2D);
 		B.SceneTransitionObject();
 		elements = Elements(B.Prefabs());
 
@@ -26,9 +26,7 @@ public static class Menu2DScene
 		TileListManager list = scripts.AddComponent<TileListManager>();
 
 		GameObject canvas = B.Ui("Canvas", null, true, 720, 1280);
-		CustomInvoker invoker = canvas.AddComponent<CustomInvoker>();
-		invoker.OnCustomResize = new CustomInvokerEvent();
-		invoker.OnCustomResize.AddPersistentListener(settings, "OnCustomResize");
+		canvas.AddComponent<CustomInvoker>().OnCustomResize.AddPersistentListener(settings, "OnCustomResize");
 
 		// CanvasInner slides right by the canvas width to show the settings panel on its left.
 		GameObject inner = Stretch(B.Ui("CanvasInner", canvas.transform));
@@ -43,7 +41,7 @@ public static class Menu2DScene
 		((RectTransform)mask.transform).offsetMax = new Vector2(0, -120);
 		mask.AddComponent<ScrollRect>();
 		GameObject tiles = Top(B.Ui("Tiles", mask.transform), 0);
-		GameObject back = Stretch(B.Button("TileBackButton", tiles.transform, list, "CloseCurrentTile", null, false).gameObject);
+		GameObject back = Stretch(B.Button("TileBackButton", tiles.transform, list, "CloseCurrentTile", false).gameObject);
 		B.Tween(back);
 		list.Tile = Tile(B.Prefabs());
 		list.TileBackButton = back;
@@ -53,19 +51,18 @@ public static class Menu2DScene
 
 		Settings(settings, scene, Stretch(B.Ui("ExtrasMenu", inner.transform)).transform);
 
-		scene.Disclaimer = PreloadScenes.Popup("Disclaimer", canvas.transform, "Disclaimer");
-		scene.DisclaimerDLE = Layout(Scroll(PreloadScenes.Box(scene.Disclaimer)));
-		B.Button("OK", PreloadScenes.Box(scene.Disclaimer), scene, "DisclaimerOK");
-		scene.CardboardPopup = Popup(canvas, "CardboardPopup", "Do you have a Cardboard viewer?", scene, "Yes", "CardboardYes", "No", "CardboardNo");
-		scene.RemovePopup = Popup(canvas, "RemovePopup", "Remove this video?", scene, "Remove", "RemoveFileConfirm", "Cancel", "RemoveFileCancel");
-		scene.WifiPopup = Popup(canvas, "WifiPopup", "Not on wifi. Download over the mobile network?", scene, "Download", "DownloadWifiConfirm", "Cancel", "DownloadWifiCancel");
-		scene.StoragePopup = Popup(canvas, "StoragePopup", "Not enough storage. Download anyway?", scene, "Download", "DownloadStorageConfirm", "Cancel", "DownloadStorageCancel");
-		scene.CancelPopup = Popup(canvas, "CancelPopup", "Cancel this download?", scene, "Yes", "CancelDownloadConfirm", "No", "CancelDownloadCancel");
-		scene.ConnectionPopup = Popup(canvas, "ConnectionPopup", "No connection.", scene, "OK", "HideConnectionPopup", null, null);
-		scene.SwitchToVRPopup = Popup(canvas, "SwitchToVRPopup", "Put the phone in the viewer for VR.", scene, "OK", "SwitchToVROK", "Cancel", "HideSwitchToVR");
-		scene.RotateToStartPopup = Popup(canvas, "RotateToStartPopup", "Turn the phone to landscape to start.", scene, null, null, null, null);
-		B.Button("HideButton", scene.RotateToStartPopup.transform, scene, "HideRotatePopUp", null, false);
-		scene.QuitPopup = Popup(canvas, "QuitPopup", "Quit the app?", scene, "Quit", "QuitPopupConfirm", "Cancel", "QuitPopupToggle");
+		scene.Disclaimer = Popup(canvas, "Disclaimer", scene, "OK", "DisclaimerOK");
+		scene.DisclaimerDLE = Layout(Scroll(scene.Disclaimer.transform.FindChild("Box")));
+		scene.CardboardPopup = Popup(canvas, "CardboardPopup", scene, "Yes", "CardboardYes", "No", "CardboardNo");
+		scene.RemovePopup = Popup(canvas, "RemovePopup", scene, "Remove", "RemoveFileConfirm", "Cancel", "RemoveFileCancel");
+		scene.WifiPopup = Popup(canvas, "WifiPopup", scene, "Download", "DownloadWifiConfirm", "Cancel", "DownloadWifiCancel");
+		scene.StoragePopup = Popup(canvas, "StoragePopup", scene, "Download", "DownloadStorageConfirm", "Cancel", "DownloadStorageCancel");
+		scene.CancelPopup = Popup(canvas, "CancelPopup", scene, "Yes", "CancelDownloadConfirm", "No", "CancelDownloadCancel");
+		scene.ConnectionPopup = Popup(canvas, "ConnectionPopup", scene, "OK", "HideConnectionPopup");
+		scene.SwitchToVRPopup = Popup(canvas, "SwitchToVRPopup", scene, "OK", "SwitchToVROK", "Cancel", "HideSwitchToVR");
+		scene.RotateToStartPopup = Popup(canvas, "RotateToStartPopup", scene);
+		B.Button("HideButton", scene.RotateToStartPopup.transform, scene, "HideRotatePopUp", false);
+		scene.QuitPopup = Popup(canvas, "QuitPopup", scene, "Quit", "QuitPopupConfirm", "Cancel", "QuitPopupToggle");
 	}
 
 	// The settings panel: the menu with its links and VR switch, and the detail pages beside it
@@ -171,13 +168,15 @@ public static class Menu2DScene
 		return go;
 	}
 
-	// A popup with up to two buttons in its Box, wired to the scene's handlers
-	static GameObject Popup(GameObject canvas, string name, string text, SceneManager2D scene, string ok, string okMethod, string no, string noMethod)
+	// A popup with a button in its Box for each (name, SceneManager2D method) pair
+	static GameObject Popup(GameObject canvas, string name, SceneManager2D scene, params string[] buttons)
 	{
-		GameObject popup = PreloadScenes.Popup(name, canvas.transform, text);
-		if(ok != null) B.Button(ok, PreloadScenes.Box(popup), scene, okMethod);
-		if(no != null) B.Button(no, PreloadScenes.Box(popup), scene, noMethod);
-		return popup;
+		Transform box = B.Popup(name, canvas.transform);
+		for(int i = 0; i < buttons.Length; i += 2)
+		{
+			B.Button(buttons[i], box, scene, buttons[i + 1]);
+		}
+		return box.parent.gameObject;
 	}
 
 	/// <summary>
@@ -199,8 +198,7 @@ public static class Menu2DScene
 
 		tm.Details = Top(B.Ui("Details", tile.transform), 120);
 		SizeTween(B.Tween(tm.Details, tm, "OnOpenComplete", "OnCloseComplete"));
-		tm.DetailsMask = B.Ui("DetailsMask", tm.Details.transform);
-		tm.MoreDetails = B.Ui("MoreDetails", tm.DetailsMask.transform, false);
+		tm.MoreDetails = B.Ui("MoreDetails", B.Ui("DetailsMask", tm.Details.transform).transform, false);
 		B.Tween(tm.MoreDetails);
 		Transform more = tm.MoreDetails.transform;
 		tm.MoreDetailsTitle = B.Text("Title", more).gameObject;
@@ -214,12 +212,12 @@ public static class Menu2DScene
 		B.Text("Text", tm.MoreDetailsComing.transform);
 		tm.MoreDetailsQueued = B.Text("Queued", more, "Queued").gameObject;
 		tm.MoreDetailsQueued.SetActive(false);
-		tm.MoreDetailsDownload = B.Button("Download", more, tm, "StartDownload", null, false).gameObject;
-		tm.MoreDetailsCancel = B.Button("Cancel", more, tm, "CancelDownload", null, false).gameObject;
-		tm.MoreDetailsRemove = B.Button("Remove", more, tm, "RemoveFile", null, false).gameObject;
+		tm.MoreDetailsDownload = B.Button("Download", more, tm, "StartDownload", false).gameObject;
+		tm.MoreDetailsCancel = B.Button("Cancel", more, tm, "CancelDownload", false).gameObject;
+		tm.MoreDetailsRemove = B.Button("Remove", more, tm, "RemoveFile", false).gameObject;
 		tm.MoreDetailsPlay = B.Button("Play", more, tm, "PlayFile").gameObject;
 		tm.BookNowPlay = B.Button("BookNowPlay", more, tm, "BookNow").gameObject;
-		tm.BookNowDownload = B.Button("BookNowDownload", more, tm, "BookNow", null, false).gameObject;
+		tm.BookNowDownload = B.Button("BookNowDownload", more, tm, "BookNow", false).gameObject;
 		tm.MoreDetailsShare = B.Button("Share", more, tm, "ShareFile").gameObject;
 
 		tm.StatusHolder = Top(B.Ui("StatusHolder", tile.transform), 120);

@@ -16,7 +16,7 @@ public static class Menu3DScene
 		TileListManager3D tiles = scripts.AddComponent<TileListManager3D>();
 		scripts.AddComponent<SphereTransition>();
 		Rig.Cameras();
-		AudioSource sounds = Sounds();
+		AudioSource sounds = B.Go("Sounds").AddComponent<AudioSource>();
 
 		GameObject music = B.Go("MenuMusic");
 		sm.MenuMusic = music.AddComponent<AudioSource>();
@@ -37,24 +37,23 @@ public static class Menu3DScene
 		tiles.Tile = Tile(prefabs, sounds);
 
 		sm.Paging = B.Ui("Paging", sm.Main.transform);
-		Arrow("Prev", sm.Paging.transform, sm, "PrevPage");
-		Arrow("Next", sm.Paging.transform, sm, "NextPage");
+		B.Button("Prev", sm.Paging.transform, sm, "PrevPage");
+		B.Button("Next", sm.Paging.transform, sm, "NextPage");
 
 		sm.Details = Details(sm.Main.transform, sm, sounds);
 
 		// The disclaimer: its layout is built into Box/Content; closing hides it.
-		sm.Disclaimer = B.Ui("Disclaimer", ui, false);
-		B.Tween(sm.Disclaimer).CloseEnd.AddPersistentListener(sm.Disclaimer, "SetActive", false);
-		GameObject box = B.Ui("Box", sm.Disclaimer.transform);
-		B.Tween(box);
-		GameObject content = B.Ui("Content", box.transform);
+		Transform box = B.Popup("Disclaimer", ui);
+		sm.Disclaimer = box.parent.gameObject;
+		sm.Disclaimer.GetComponent<EasyTween>().CloseEnd.AddPersistentListener(sm.Disclaimer, "SetActive", false);
+		GameObject content = B.Ui("Content", box);
 		sm.DisclaimerDLE = content.AddComponent<DynamicLayoutManager>();
 		sm.DisclaimerDLE.TargetGO = new[] { content };
 		sm.DisclaimerDLE.DisableLinks = true;
 		sm.DisclaimerDLE.Text = new[] { B.Text("Text", prefabs).gameObject };
 		sm.DisclaimerDLE.Image = B.Image("Image", prefabs).gameObject;
 		sm.DisclaimerDLE.Image.AddComponent<AspectRatioFitter>();
-		Button("OK", box.transform, sm, "DisclaimerOK", sounds);
+		Button("OK", box, sm, "DisclaimerOK", sounds);
 
 		sm.PopupCover = B.Tween(B.Image("PopupCover", ui, false).gameObject);
 		sm.WifiPopup = Popup("WifiPopup", ui, sm, sounds, "Confirm", "DownloadWifiConfirm", "Cancel", "DownloadWifiCancel");
@@ -68,7 +67,6 @@ public static class Menu3DScene
 		sm.Loading3D = B.Ui("Loading3D", ui, false);
 		B.Tween(sm.Loading3D);
 		sm.LoadingProgress3D = B.Image("Progress", sm.Loading3D.transform).gameObject;
-		sm.LoadingProgressText3D = B.Text("Text", sm.Loading3D.transform, "Loading").gameObject;
 		sm.UICover = B.Image("UICover", ui).gameObject;
 
 		// Frame-rate overlays.
@@ -83,7 +81,7 @@ public static class Menu3DScene
 		graph.ExtraText = B.Text("Extra", fps.transform);
 
 		// The tile pages are the zone that is off while the screen fades out.
-		B.SceneTransitionObject().GetComponent<SceneTransition>().ActiveZones = new[] { tiles.BaseCanvas };
+		B.SceneTransitionObject().ActiveZones = new[] { tiles.BaseCanvas };
 	}
 
 	static Texture2D Texture(string name)
@@ -105,16 +103,6 @@ public static class Menu3DScene
 	}
 
 	/// <summary>
-	/// The click sound source the buttons play through.
-	/// </summary>
-	public static AudioSource Sounds()
-	{
-		AudioSource sounds = B.Go("Sounds").AddComponent<AudioSource>();
-		sounds.playOnAwake = false;
-		return sounds;
-	}
-
-	/// <summary>
 	/// A button with a label: the label tints while looked at, a click plays the click sound.
 	/// </summary>
 	public static GameObject Button(string name, Transform parent, Object target, string method, AudioSource sounds)
@@ -130,33 +118,15 @@ public static class Menu3DScene
 		return go;
 	}
 
-	// A popup and its Box, with one button per (name, SceneManager3D method) pair.
+	// A popup with one button in its Box per (name, SceneManager3D method) pair.
 	static GameObject Popup(string name, Transform parent, SceneManager3D sm, AudioSource sounds, params string[] buttons)
 	{
-		GameObject popup = B.Ui(name, parent, false);
-		B.Tween(popup);
-		GameObject box = B.Ui("Box", popup.transform);
-		B.Tween(box);
-		B.Text("Message", box.transform, name);
+		Transform box = B.Popup(name, parent);
 		for(int i = 0; i < buttons.Length; i += 2)
 		{
-			Button(buttons[i], box.transform, sm, buttons[i + 1], sounds);
+			Button(buttons[i], box, sm, buttons[i + 1], sounds);
 		}
-		return popup;
-	}
-
-	// A paging arrow: a 3D model that takes the look colour and icon while gazed at.
-	static void Arrow(string name, Transform parent, SceneManager3D sm, string method)
-	{
-		Button button = B.Button(name, parent, sm, method);
-		GameObject model = B.Go("Model", button.transform);
-		model.AddComponent<MeshRenderer>();
-		model.AddComponent<MaterialManager>().Color = Color.white;
-		Button3DEffectManager effect = button.gameObject.AddComponent<Button3DEffectManager>();
-		effect.Model = model;
-		effect.Icon = button.GetComponent<Image>();
-		effect.OnLookColor = Color.gray;
-		effect.OnLookIcon = B.Blank();
+		return box.parent.gameObject;
 	}
 
 	// The 3D tile prefab: thumbnail, title and status badges; a click opens its details.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using B = Build;
 
 /// <summary>
@@ -16,10 +15,8 @@ public static class PreloadScenes
 		B.SceneTransitionObject();
 		B.MainControllerObject(MainController.Platforms.Android);
 
-		GameObject intro = B.Ui("IntroCanvas", null, true, 720, 1280);
+		GameObject intro = B.Ui("IntroCanvas");
 		intro.AddComponent<IntroCanvasManager>();
-		B.Image("Background", intro.transform).color = Color.black;
-		B.Image("Logo", intro.transform);
 
 		GameObject scripts = B.Go("Scripts");
 		scripts.AddComponent<ClearPlayerPrefs>();
@@ -48,8 +45,7 @@ public static class PreloadScenes
 	{
 		B.SceneTransitionObject();
 		B.MainControllerObject(ExampleApp.Platform);
-		GameObject canvas = B.Ui("Canvas", null, true, 1280, 720);
-		B.Go("Scripts").AddComponent<SteamVRDetect>().Text = B.Text("Text", canvas.transform);
+		B.Go("Scripts").AddComponent<SteamVRDetect>().Text = B.Text("Text", B.Ui("Canvas").transform);
 	}
 
 	/// <summary>
@@ -59,13 +55,13 @@ public static class PreloadScenes
 	{
 		B.SceneTransitionObject();
 		Rig.Cameras();
-		GameObject canvas = B.Ui("Canvas", null, true, 1280, 720);
+		GameObject canvas = B.Ui("Canvas");
 		GameObject scripts = B.Go("Scripts");
 		PreloadSceneManager preload = scripts.AddComponent<PreloadSceneManager>();
 		preload.VersionText = B.Text("Version", canvas.transform);
-		preload.ViveTexture = new Texture2D(1, 1);
-		preload.NoConnectionPopup = Popup("NoConnectionPopup", canvas.transform, "No connection. Connect to a network to see the latest videos.");
-		B.Button("OK", Box(preload.NoConnectionPopup), preload, "HideNoConnection");
+		Transform box = B.Popup("NoConnectionPopup", canvas.transform);
+		preload.NoConnectionPopup = box.parent.gameObject;
+		B.Button("OK", box, preload, "HideNoConnection");
 	}
 
 	public static void Blank()
@@ -77,42 +73,19 @@ public static class PreloadScenes
 	static AndroidPermissions Permissions(GameObject scripts)
 	{
 		AndroidPermissions p = scripts.AddComponent<AndroidPermissions>();
-		GameObject canvas = B.Ui("PermissionCanvas", null, true, 720, 1280);
-		p.PermissionPrompt = Prompt("PermissionPrompt", canvas, "The app needs storage access to save videos.");
-		B.Button("Allow", p.PermissionPrompt.transform, p, "CheckPermission");
-		B.Button("Quit", p.PermissionPrompt.transform, p, "ShowPermission");
-		p.PermissionPromptDenied = Prompt("PermissionPromptDenied", canvas, "Storage access was denied.");
-		B.Button("Retry", p.PermissionPromptDenied.transform, p, "CheckPermission");
-		B.Button("Quit", p.PermissionPromptDenied.transform, p, "ShowPermission");
-		p.PermissionPromptBlocked = Prompt("PermissionPromptBlocked", canvas, "Allow storage access in the app settings.");
-		B.Button("Settings", p.PermissionPromptBlocked.transform, p, "ShowAndroidAppSettings");
-		B.Button("Quit", p.PermissionPromptBlocked.transform, p, "ShowPermission");
+		Transform canvas = B.Ui("PermissionCanvas").transform;
+		p.PermissionPrompt = Prompt("PermissionPrompt", canvas, p, "Allow", "CheckPermission");
+		p.PermissionPromptDenied = Prompt("PermissionPromptDenied", canvas, p, "Retry", "CheckPermission");
+		p.PermissionPromptBlocked = Prompt("PermissionPromptBlocked", canvas, p, "Settings", "ShowAndroidAppSettings");
 		return p;
 	}
 
-	static GameObject Prompt(string name, GameObject canvas, string text)
+	// A hidden prompt with the button of its choice and Quit
+	static GameObject Prompt(string name, Transform canvas, AndroidPermissions p, string choice, string method)
 	{
-		GameObject prompt = B.Ui(name, canvas.transform, false);
-		B.Text("Text", prompt.transform, text);
+		GameObject prompt = B.Ui(name, canvas, false);
+		B.Button(choice, prompt.transform, p, method);
+		B.Button("Quit", prompt.transform, p, "ShowPermission");
 		return prompt;
-	}
-
-	/// <summary>
-	/// A popup as the scenes hold them: a hidden object with a tween, and a hidden child "Box"
-	/// with its own tween and a "Text"; opening each tween shows it, closing hides it again.
-	/// </summary>
-	public static GameObject Popup(string name, Transform parent, string text)
-	{
-		GameObject popup = B.Ui(name, parent, false);
-		B.Tween(popup);
-		GameObject box = B.Ui("Box", popup.transform, false);
-		B.Tween(box);
-		B.Text("Text", box.transform, text);
-		return popup;
-	}
-
-	public static Transform Box(GameObject popup)
-	{
-		return popup.transform.FindChild("Box");
 	}
 }

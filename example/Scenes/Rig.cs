@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using B = Build;
 
 /// <summary>
@@ -11,36 +10,21 @@ using B = Build;
 public static class Rig
 {
 	/// <summary>
-	/// The Cardboard rig prefab, saved inactive: a preloader's copy stays off until
-	/// CameraManager.EnableCardboardCamera.
-	/// </summary>
-	public static GameObject Build(Transform parent = null)
-	{
-		GameObject rig = Body("CardboardMain", parent, false);
-		rig.AddComponent<Cardboard>();
-		return rig;
-	}
-
-	/// <summary>
 	/// The scene's "Cameras" object: CameraManager with the Cardboard prefab (in this scene's
 	/// Prefabs), the GearVR rig (on in a GearVR build) and the Vive and SteamVR Rift rigs, which
 	/// CameraManager turns on for their platform.
 	/// </summary>
-	public static CameraManager Cameras(bool isPreLoader = false, GameObject camera2D = null)
+	public static CameraManager Cameras(GameObject camera2D = null)
 	{
 		GameObject go = B.Go("Cameras");
 		CameraManager cm = go.AddComponent<CameraManager>();
-		cm.IsPreLoader = isPreLoader;
 		cm.Camera2D = camera2D;
-		cm.CameraCBPrefab = Build(B.Prefabs());
-		cm.CameraVRBase = Body("OVRCameraRig", go.transform, MainController.VRPublishMode == MainController.VRPublishModes.GearVR);
-		cm.CameraVIVEBase = Body("[CameraRig]", go.transform, false);
-		cm.CameraSteamRiftBase = Body("SteamRiftRig", go.transform, false);
-		cm.CameraVRHead = Head(cm.CameraVRBase);
-		cm.CameraVIVEHead = Head(cm.CameraVIVEBase);
-		cm.CameraSteamRiftHead = Head(cm.CameraSteamRiftBase);
-		// The Rift rig's tracked anchor follows the head pose.
-		B.Go("Anchor", cm.CameraSteamRiftBase.transform).AddComponent<SteamVRRiftFix>().Inherit = cm.CameraSteamRiftHead;
+		// The Cardboard rig prefab, saved inactive: CameraManager turns its copy on.
+		cm.CameraCBPrefab = Body("CardboardMain", B.Prefabs(), false);
+		cm.CameraCBPrefab.AddComponent<Cardboard>();
+		cm.CameraVRHead = Head(Body("OVRCameraRig", go.transform, MainController.VRPublishMode == MainController.VRPublishModes.GearVR));
+		cm.CameraVIVEHead = Head(cm.CameraVIVEBase = Body("[CameraRig]", go.transform, false));
+		cm.CameraSteamRiftHead = Head(cm.CameraSteamRiftBase = Body("SteamRiftRig", go.transform, false));
 		return cm;
 	}
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using B = Build;
 
@@ -14,15 +13,14 @@ public static class VideoPlayerScene
 		GameObject scripts = B.Go("Scripts");
 		VideoPlayerSceneMananger vp = scripts.AddComponent<VideoPlayerSceneMananger>();
 		scripts.AddComponent<MediaPlayerCtrl>();
-		scripts.AddComponent<AudioSource>().playOnAwake = false;
+		scripts.AddComponent<AudioSource>();
 		scripts.AddComponent<PauseHandler>();
 		Rig.Cameras();
-		AudioSource sounds = Menu3DScene.Sounds();
+		AudioSource sounds = B.Go("Sounds").AddComponent<AudioSource>();
 
 		// The ambience played in sync with the baked video "v5.mp4".
 		GameObject group = B.Go("AudioGroup v5", null, false);
 		AudioGroupManager audio = group.AddComponent<AudioGroupManager>();
-		audio.AudioSources = new List<AudioSource>();
 		foreach(string name in new[] { "Ambience", "Voice" })
 		{
 			AudioSource source = B.Go(name, group.transform).AddComponent<AudioSource>();
@@ -47,14 +45,12 @@ public static class VideoPlayerScene
 		vp.PauseMenu3DCover = B.Image("PauseMenu3DCover", vp.PauseMenuHolder.transform, false).gameObject;
 		vp.Loading3D = Loading("Loading3D", null);
 		vp.LoadingProgress3D = vp.Loading3D.transform.FindChild("Progress").gameObject;
-		vp.LoadingProgressText3D = vp.Loading3D.transform.FindChild("Text").gameObject;
 
 		// 2D: the screen canvas; a click on the drag area (not a drag) opens the pause menu.
 		Transform ui = B.Ui("Canvas2D").transform;
 		vp.PauseMenu2DDrag = B.Image("PauseMenu2DDrag", ui, false).gameObject;
 		SceneDragManager drag = vp.PauseMenu2DDrag.AddComponent<SceneDragManager>();
 		drag.Sphere = spheres.gameObject;
-		drag.OnClick = new SceneDragManagerEvent();
 		drag.OnClick.AddPersistentListener(vp, "CheckPauseVideo");
 		// Its buttons are shown while it is open.
 		vp.PauseMenu2D = PauseMenu("PauseMenu2D", ui, vp, sounds);
@@ -65,16 +61,13 @@ public static class VideoPlayerScene
 		vp.PauseMenu2DCover = B.Image("PauseMenu2DCover", ui, false).gameObject;
 
 		// The first-time video controls popup; closing hides it.
-		vp.NavPopup = B.Ui("NavPopup", ui, false);
-		B.Tween(vp.NavPopup).CloseEnd.AddPersistentListener(vp.NavPopup, "SetActive", false);
-		GameObject navBox = B.Ui("Box", vp.NavPopup.transform);
-		B.Tween(navBox);
-		B.Text("Message", navBox.transform, "Tap the video to pause it");
-		Menu3DScene.Button("OK", navBox.transform, vp, "VideoPlayerNavOK", sounds);
+		Transform navBox = B.Popup("NavPopup", ui);
+		vp.NavPopup = navBox.parent.gameObject;
+		vp.NavPopup.GetComponent<EasyTween>().CloseEnd.AddPersistentListener(vp.NavPopup, "SetActive", false);
+		Menu3DScene.Button("OK", navBox, vp, "VideoPlayerNavOK", sounds);
 
 		vp.Loading = Loading("Loading", ui);
 		vp.LoadingProgress = vp.Loading.transform.FindChild("Progress").gameObject;
-		vp.LoadingProgressText = vp.Loading.transform.FindChild("Text").gameObject;
 		vp.Cover = B.Tween(B.Image("Cover", ui, false).gameObject).gameObject;
 		// CoverIn clears and goes away once opened.
 		vp.CoverIn = B.Image("CoverIn", ui, false).gameObject;
@@ -87,14 +80,11 @@ public static class VideoPlayerScene
 	// wired to the transition handlers.
 	static GameObject PauseMenu(string name, Transform parent, VideoPlayerSceneMananger vp, AudioSource sounds)
 	{
-		GameObject menu = B.Ui(name, parent, false);
-		B.Tween(menu, vp, "PauseVideoTransitionInComplete", "PauseVideoTransitionOutComplete");
-		GameObject box = B.Ui("Box", menu.transform);
-		B.Tween(box);
-		Menu3DScene.Button("Restart", box.transform, vp, "RestartVideo", sounds);
-		Menu3DScene.Button("Continue", box.transform, vp, "ContinueVideo", sounds);
-		Menu3DScene.Button("Back", box.transform, vp, "GoBackToMenu", sounds);
-		return menu;
+		Transform box = B.Popup(name, parent, vp, "PauseVideoTransitionInComplete", "PauseVideoTransitionOutComplete");
+		Menu3DScene.Button("Restart", box, vp, "RestartVideo", sounds);
+		Menu3DScene.Button("Continue", box, vp, "ContinueVideo", sounds);
+		Menu3DScene.Button("Back", box, vp, "GoBackToMenu", sounds);
+		return box.parent.gameObject;
 	}
 
 	static GameObject Loading(string name, Transform parent)
@@ -102,7 +92,6 @@ public static class VideoPlayerScene
 		GameObject go = B.Ui(name, parent, false);
 		B.Tween(go);
 		B.Image("Progress", go.transform);
-		B.Text("Text", go.transform, "Loading");
 		return go;
 	}
 }

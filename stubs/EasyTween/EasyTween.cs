@@ -39,7 +39,7 @@ public class EasyTween : MonoBehaviour
     }
 
     public Parts animationParts = new Parts();
-    public float Duration = 0.3f;                 // seconds of scaled time for a full opening or closing
+    private const float Duration = 0.3f;          // seconds of scaled time for a full opening or closing
     public UnityEvent OpenEnd = new UnityEvent();
     public UnityEvent CloseEnd = new UnityEvent();
 
@@ -89,7 +89,7 @@ public class EasyTween : MonoBehaviour
     {
         if (!running)
             return;
-        float step = Duration > 0f ? Time.deltaTime / Duration : 1f;
+        float step = Time.deltaTime / Duration;
         t = Mathf.Clamp01(t + (opened ? step : -step));
 
         RectTransform rect = GetComponent<RectTransform>();

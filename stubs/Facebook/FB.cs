@@ -1,5 +1,4 @@
 // Stand-in for the Facebook SDK (Facebook.Unity.FB): Init, and app events kept in Events and logged.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,11 +16,10 @@ namespace Facebook.Unity
             EngineHost.OnReset += () => { IsInitialized = false; Events.Clear(); };
         }
 
-        public static void Init(Action onInitComplete = null)
+        public static void Init()
         {
             IsInitialized = true;
             Debug.Log("FB Init");
-            if (onInitComplete != null) onInitComplete();
         }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)

@@ -148,7 +148,6 @@ public class MediaPlayerCtrl : MonoBehaviour
 
     public MEDIAPLAYER_STATE GetCurrentState() { return state; }
     public int GetSeekPosition() { return (int)position; }
-    public int GetDuration() { return duration; }
     public int GetVideoWidth() { return width; }
     public int GetVideoHeight() { return height; }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Android runtime reached through the engine (AndroidJavaClass / AndroidJavaObject):
-// the player's current activity (checkPermission, showAppSettings, startActivity) and
+// Stand-in for the Unity engine (UnityEngine): AndroidJavaClass / AndroidJavaObject, the Android runtime reached
+// through the engine: the player's current activity (checkPermission, showAppSettings, startActivity) and
 // android.content.Intent. The host sets the permission state and reads back what was started.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal const string Intent = "android.content.Intent";
         internal const string Player = "com.unity3d.player.UnityPlayer";
@@ -81,10 +81,6 @@ namespace UnityEngine
                     return null;
             }
             throw new AndroidJavaException("java.lang.NoSuchMethodError: " + className + "." + methodName);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

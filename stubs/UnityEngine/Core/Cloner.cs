@@ -12,16 +12,11 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+		// A GameObject (or a component's object) with its children; a copy of a child is a root at the child's world place.
+		internal static Object Clone(Object original)
 		{
 			if(original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
-			if(src == null)
-			{
-				Object o = original.CloneShallow();
-				o.name = original.name + "(Clone)";
-				return o;
-			}
+			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> made = new List<KeyValuePair<Component, Component>>();
 			GameObject copy;
@@ -36,9 +31,7 @@ namespace UnityEngine
 				}
 				copy.name = src.name + "(Clone)";
 				Transform t = copy.transform, st = src.transform;
-				if(st.parentT != null && !pos.HasValue && (parent == null || worldStays)) { t.position = st.position; t.rotation = st.rotation; t.ls = st.lossyScale; }
-				if(parent != null) t.SetParent(parent, worldStays);
-				if(pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
+				if(st.parentT != null) { t.position = st.position; t.rotation = st.rotation; t.ls = st.lossyScale; }
 			}
 			finally { EngineHost.building--; }
 			if(EngineHost.building == 0) EngineHost.Refresh(copy);

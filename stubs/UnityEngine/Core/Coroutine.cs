@@ -13,30 +13,24 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	// Base of the engine's asynchronous operations (a web request's operation derives from it).
 	public class AsyncOperation : YieldInstruction
 	{
-		protected bool done;
-		protected float prog;
+		internal bool done;
 		public virtual bool isDone { get { return done; } }
-		public virtual float progress { get { return prog; } }
 	}
 
 	// A running coroutine: a stack of enumerators (a yielded IEnumerator runs on top until it ends).
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
-		internal string method;
 		internal bool finished;
 		internal object wait;
 		internal float resumeAt;
 		internal int lastFrame;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if(routine == null) return null;
 			if(!owner.gameObject.activeInHierarchy)
@@ -44,7 +38,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, root = routine, method = method };
+			Coroutine c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			EngineHost.coroutines.Add(c);
 			c.Step();
@@ -62,10 +56,9 @@ namespace UnityEngine
 			foreach(Coroutine c in EngineHost.coroutines.FindAll(match)) c.Stop();
 		}
 
-		// Whether the yielded instruction lets the coroutine go on (end-of-frame waits resume elsewhere).
+		// Whether the yielded instruction lets the coroutine go on.
 		internal bool Ready()
 		{
-			if(wait is WaitForEndOfFrame) return false;
 			if(wait is Coroutine) return ((Coroutine)wait).finished;
 			if(wait is AsyncOperation) return ((AsyncOperation)wait).isDone;
 			if(lastFrame == Time.frameCount) return false;

@@ -9,14 +9,11 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		internal class Invocation { public MonoBehaviour owner; public string method; public float due; }
-
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly List<Tuple<string, LoadSceneMode>> pendingScenes = new List<Tuple<string, LoadSceneMode>>();
+		internal static readonly List<string> pendingScenes = new List<string>();
 		internal static string activeScene = "";
 		internal static int building;
 		internal static long seq;
@@ -38,7 +35,6 @@ namespace UnityEngine
 			roots.Clear();
 			pendingDestroy.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			scenes.Clear();
 			pendingScenes.Clear();
 			activeScene = "";
@@ -50,9 +46,7 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
-		public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
-
-		static void LoadScene(string name, LoadSceneMode mode)
+		public static void LoadScene(string name)
 		{
 			Action build;
 			if(!scenes.TryGetValue(name, out build))
@@ -60,14 +54,11 @@ namespace UnityEngine
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
 				return;
 			}
-			if(mode == LoadSceneMode.Single)
-			{
-				foreach(GameObject go in roots.ToArray())
-					if(!go.keepOnLoad) DestroyNow(go);
-				activeScene = name;
-			}
+			foreach(GameObject go in roots.ToArray())
+				if(!go.keepOnLoad) DestroyNow(go);
+			activeScene = name;
 			Build(build);
-			SceneManager.RaiseLoaded(new Scene { sceneName = name }, mode);
+			SceneManager.RaiseLoaded(new Scene { sceneName = name }, LoadSceneMode.Single);
 		}
 
 		// Runs code that creates objects as a stored scene does: Awake/OnEnable only once it returns, in creation order.
@@ -91,18 +82,10 @@ namespace UnityEngine
 				if(Alive(c) && c.enableSent && !c.started) { c.started = true; Call(c, "Start", null, false); }
 			foreach(Component c in Live())
 				if(Alive(c) && c.started && c.enableSent) Call(c, "Update", null, false);
-			foreach(Invocation i in invokes.ToArray())
-			{
-				if(!invokes.Contains(i) || Time.time < i.due || !i.owner || !i.owner.gameObject.activeInHierarchy) continue;
-				invokes.Remove(i);
-				Call(i.owner, i.method, null, true);
-			}
 			foreach(Coroutine co in coroutines.ToArray())
 				if(!co.finished && co.Ready()) co.Step();
 			foreach(Component c in Live())
 				if(Alive(c) && c.started && c.enableSent) Call(c, "LateUpdate", null, false);
-			foreach(Coroutine co in coroutines.ToArray())
-				if(!co.finished && co.wait is WaitForEndOfFrame) co.Step();
 			EndOfFrame();
 		}
 
@@ -116,9 +99,9 @@ namespace UnityEngine
 				pendingDestroy.Remove(d);
 				DestroyNow(d.Key);
 			}
-			Tuple<string, LoadSceneMode>[] loads = pendingScenes.ToArray();
+			string[] loads = pendingScenes.ToArray();
 			pendingScenes.Clear();
-			foreach(Tuple<string, LoadSceneMode> l in loads) LoadScene(l.Item1, l.Item2);
+			foreach(string l in loads) LoadScene(l);
 		}
 
 		// Frames of deltaTime until `seconds` of unscaled time have passed.
@@ -238,7 +221,6 @@ namespace UnityEngine
 			if(c.awoken) Call(c, "OnDestroy", null, false);
 			c.destroyed = true;
 			Coroutine.StopWhere(co => co.owner == c);
-			invokes.RemoveAll(i => i.owner == c);
 		}
 
 		// Calls a message by name (any visibility, declared on the type or a base); an IEnumerator result runs as a coroutine.
@@ -254,7 +236,7 @@ namespace UnityEngine
 			object r;
 			try { r = m.Invoke(c, args); }
 			catch(TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
-			if(r is IEnumerator && !warn && c is MonoBehaviour) Coroutine.Start((MonoBehaviour)c, (IEnumerator)r, name);
+			if(r is IEnumerator && !warn && c is MonoBehaviour) Coroutine.Start((MonoBehaviour)c, (IEnumerator)r);
 			return r;
 		}
 

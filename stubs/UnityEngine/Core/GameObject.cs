@@ -13,8 +13,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -64,8 +62,8 @@ namespace UnityEngine
 				return transform;
 			}
 			foreach(RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach(Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if(req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
+				foreach(Type req in rc.types)
+					if(!req.IsAbstract && GetComponent(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Cloner.InitSerialized(c);
 			Attach(c);

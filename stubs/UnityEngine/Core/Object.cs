@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		static int nextId;
 		internal bool destroyed;
-		int id = ++nextId;
+		readonly int id = ++nextId;
 		string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
@@ -47,45 +47,22 @@ namespace UnityEngine
 			if(go != null) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
-		internal Object CloneShallow()
+		public static T FindObjectOfType<T>() where T : Object
 		{
-			Object o = (Object)MemberwiseClone();
-			o.id = ++nextId;
-			return o;
+			Object[] found = FindObjectsOfType(typeof(T));
+			return found.Length > 0 ? (T)found[0] : null;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> list = new List<T>();
-			foreach(Object o in FindObjectsOfType(typeof(T))) list.Add((T)o);
-			return list.ToArray();
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] found = FindObjectsOfType(type);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		// Objects of the type on active objects of the world.
+		// Components of the type on active objects of the world.
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> list = new List<Object>();
 			foreach(GameObject go in EngineHost.AllObjects())
-			{
-				if(!go.activeInHierarchy) continue;
-				if(type.IsInstanceOfType(go)) list.Add(go);
-				foreach(Component c in go.components)
-					if(type.IsInstanceOfType(c)) list.Add(c);
-			}
+				if(go.activeInHierarchy) list.AddRange(go.components.FindAll(type.IsInstanceOfType));
 			return list.ToArray();
 		}
 	}

@@ -16,14 +16,14 @@ namespace UnityEngine.SceneManagement
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
 		// Takes effect at the end of the frame; an unregistered name is an error and changes nothing.
-		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+		public static void LoadScene(string sceneName)
 		{
 			if(!EngineHost.scenes.ContainsKey(sceneName))
 			{
 				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
 				return;
 			}
-			EngineHost.pendingScenes.Add(new Tuple<string, LoadSceneMode>(sceneName, mode));
+			EngineHost.pendingScenes.Add(sceneName);
 		}
 
 		public static Scene GetActiveScene() { return new Scene { sceneName = EngineHost.activeScene }; }

@@ -1,12 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Transform, the hierarchy with local/world position, rotation, scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -37,9 +34,7 @@ namespace UnityEngine
 
 		public Vector3 lossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -53,21 +48,12 @@ namespace UnityEngine
 			return Unscale(Quaternion.Inverse(lr) * (v - LocalPos), ls);
 		}
 
-
 		static Vector3 Unscale(Vector3 v, Vector3 s)
 		{
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulers), relativeTo); }
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Turn(Quaternion.AngleAxis(angle, axis), relativeTo); }
-
-		void Turn(Quaternion q, Space relativeTo)
-		{
-			if(relativeTo == Space.Self) lr = lr * q;
-			else rotation = q * rotation;
-		}
+		public void Rotate(Vector3 eulers) { lr = lr * Quaternion.Euler(eulers); }
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
@@ -76,23 +62,13 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if(d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
-		}
-
-		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
+		public Transform parent { get { return parentT; } }
 
 		public Transform root { get { Transform t = this; while(t.parentT != null) t = t.parentT; return t; } }
 
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
-
-		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public bool IsChildOf(Transform p)
 		{
@@ -141,20 +117,11 @@ namespace UnityEngine
 			ls = p == null ? scale : Unscale(scale, p.lossyScale);
 		}
 
-		internal IList Siblings() { return parentT == null ? (IList)EngineHost.roots : parentT.children; }
-
-		public int GetSiblingIndex() { return Siblings().IndexOf(parentT == null ? (object)go : this); }
-
-		public void SetSiblingIndex(int index)
+		public void SetAsLastSibling()
 		{
-			IList s = Siblings();
-			object me = parentT == null ? (object)go : this;
-			s.Remove(me);
-			s.Insert(Mathf.Clamp(index, 0, s.Count), me);
+			if(parentT == null) { EngineHost.roots.Remove(go); EngineHost.roots.Add(go); }
+			else { parentT.children.Remove(this); parentT.children.Add(this); }
 		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		// Puts another transform (a RectTransform) in this one's place: same values, parent, children.
 		internal void ReplaceWith(Transform t)
