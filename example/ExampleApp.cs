@@ -1,17 +1,18 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.VR;
 
 /// <summary>
-/// The start: plays the engine's part. Registers the scenes, loads the platform's first one and
-/// runs frames at a fixed 1/30 s; input comes as one command a line.
+/// The start: plays the engine's part. Registers the scenes, loads the platform's first one with
+/// the first frame and runs frames of 1/30 s; input comes as one command a line.
 /// </summary>
 public static class ExampleApp
 {
@@ -19,6 +20,9 @@ public static class ExampleApp
 
 	/// <summary>The platform given to Start: the desktop start scene builds its MainController for it.</summary>
 	public static MainController.Platforms Platform;
+
+	/// <summary>Whether wait keeps pace with the clock, as the engine's frames do (the start's own run).</summary>
+	public static bool Paced;
 
 	static string Repo([CallerFilePath] string file = "")
 	{
@@ -44,8 +48,6 @@ public static class ExampleApp
 		}
 		MainConfig.ContentUrl = content.EndsWith("/") ? content : content + "/";
 
-		bool android = Platform == MainController.Platforms.Android || Platform == MainController.Platforms.GearVR;
-		Application.platform = android ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer;
 		VRDevice.model = Platform == MainController.Platforms.Vive ? "Vive MV" : Platform == MainController.Platforms.GearVR ? "GearVR" :
 			Platform == MainController.Platforms.Android ? "" : "Oculus Rift CV1";
 
@@ -58,9 +60,9 @@ public static class ExampleApp
 		EngineHost.RegisterScene("Menu3D", Menu3DScene.Build);
 		EngineHost.RegisterScene("VideoPlayer", VideoPlayerScene.Build);
 
-		EngineHost.LoadScene(Platform == MainController.Platforms.Android ? "PreloadCB" :
+		// Loaded at the end of the first frame: the device's state given before it is what the app finds
+		UnityEngine.SceneManagement.SceneManager.LoadScene(Platform == MainController.Platforms.Android ? "PreloadCB" :
 			Platform == MainController.Platforms.GearVR ? "PreloadGVR" : "SteamVRStart");
-		EngineHost.Frame(Delta);
 	}
 
 	/// <summary>
@@ -78,7 +80,7 @@ public static class ExampleApp
 		switch(words[0])
 		{
 			case "wait":
-				EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture), Delta);
+				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
 				return;
 			case "show":
 				GameObject shown = Find(arg);
@@ -91,8 +93,18 @@ public static class ExampleApp
 			case "click":
 				Click(arg);
 				break;
-			case "press":
-				Press(arg);
+			case "tap":
+				Input.PressMouseButton(0);
+				break;
+			case "back":
+				if(Cardboard.SDK != null) Cardboard.SDK.BackButtonPressed = true;
+				else Console.WriteLine("ExampleApp back: no Cardboard rig");
+				break;
+			case "type":
+				string[] typed = arg.Split(new[] { ' ' }, 2);
+				GameObject field = Find(typed[0]);
+				if(field == null || field.GetComponent<InputField>() == null) Console.WriteLine("ExampleApp type: no input field at " + typed[0]);
+				else field.GetComponent<InputField>().text = typed.Length > 1 ? typed[1] : "";
 				break;
 			case "gaze":
 				EventSystem.PointerTarget = arg == "none" ? null : Find(arg);
@@ -102,6 +114,7 @@ public static class ExampleApp
 				break;
 			case "headset":
 				OVRPlugin.userPresent = arg == "on";
+				if(arg == "none") VRDevice.model = "";
 				break;
 			case "network":
 				Application.internetReachability = arg == "wifi" ? NetworkReachability.ReachableViaLocalAreaNetwork :
@@ -109,7 +122,7 @@ public static class ExampleApp
 				break;
 			case "permission":
 				AndroidJavaClass.PermissionState = arg == "granted" ? "PERMISSION_GRANTED" :
-					arg == "denied" ? "PERMISSION_DENIED" : "PERMISSION_BLOCKED_OR_NEVER_ASKED";
+					arg == "denied" ? "PERMISSION_DENIED" : arg == "blocked" ? "PERMISSION_BLOCKED_OR_NEVER_ASKED" : null;
 				break;
 			case "focus":
 				EngineHost.SetFocus(bool.Parse(arg));
@@ -125,14 +138,35 @@ public static class ExampleApp
 	}
 
 	/// <summary>
-	/// The object at a scene path "Root/Child/...", inactive ones included; null when there is none.
+	/// The object at a scene path "Root/Child/...", inactive ones included; "Name#N" is the N-th of
+	/// the children so named, from 1. Null when there is none.
 	/// </summary>
 	public static GameObject Find(string path)
 	{
-		string[] names = path.Split(new[] { '/' }, 2);
-		Transform found = EngineHost.Roots.Where(r => r != null && r.name == names[0])
-			.Select(r => names.Length == 1 ? r.transform : r.transform.Find(names[1])).FirstOrDefault(t => t != null);
-		return found == null ? null : found.gameObject;
+		string[] names = path.Split('/');
+		foreach(GameObject root in EngineHost.Roots.Where(r => r != null && r.name == names[0]))
+		{
+			Transform t = root.transform;
+			for(int i = 1; t != null && i < names.Length; i++)
+			{
+				string[] name = names[i].Split('#');
+				t = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.name == name[0])
+					.Skip(name.Length > 1 ? int.Parse(name[1]) - 1 : 0).FirstOrDefault();
+			}
+			if(t != null) return t.gameObject;
+		}
+		return null;
+	}
+
+	// Frames until `seconds` have passed; paced, each frame ends no sooner than the clock reaches it
+	static void Wait(float seconds)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		for(double passed = Delta; passed < seconds + Delta - 1e-4; passed += Delta)
+		{
+			EngineHost.Frame(Delta);
+			if(Paced) Thread.Sleep(Math.Max(0, (int)(passed * 1000 - clock.ElapsedMilliseconds)));
+		}
 	}
 
 	// A pointer pressed and released on the object: the handlers up its hierarchy get down, up and click
@@ -149,29 +183,6 @@ public static class ExampleApp
 		ExecuteEvents.ExecuteHierarchy(go, e, ExecuteEvents.pointerDownHandler);
 		ExecuteEvents.ExecuteHierarchy(go, e, ExecuteEvents.pointerUpHandler);
 		ExecuteEvents.ExecuteHierarchy(go, e, ExecuteEvents.pointerClickHandler);
-	}
-
-	// What a scene button wired to COMPONENT.METHOD does: the method run on the active component of that type
-	static void Press(string arg)
-	{
-		string[] words = arg.Split(new[] { ' ' }, 2);
-		int dot = words[0].LastIndexOf('.');
-		Type type = typeof(MainController).Assembly.GetType(words[0].Substring(0, dot));
-		UnityEngine.Object target = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault();
-		MethodInfo method = type == null ? null : type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-			.FirstOrDefault(m => m.Name == words[0].Substring(dot + 1) && m.GetParameters().Length == words.Length - 1);
-		if(target == null || method == null)
-		{
-			Console.WriteLine("ExampleApp press: nothing answers " + arg);
-			return;
-		}
-		object[] args = new object[words.Length - 1];
-		if(args.Length == 1)
-		{
-			Type p = method.GetParameters()[0].ParameterType;
-			args[0] = p.IsEnum ? Enum.Parse(p, words[1], true) : Convert.ChangeType(words[1], p, CultureInfo.InvariantCulture);
-		}
-		method.Invoke(target, args);
 	}
 
 	// The object's and its children's active state and texts (fields' texts, progress fills), one
@@ -199,6 +210,7 @@ public static class ExampleApp
 			else if(args[i] == "--data") data = args[i + 1];
 		}
 		Start(platform, content, data);
+		Paced = true;
 
 		// Until quit, the app quitting itself, or the end of input, which quits as the engine does
 		string line;

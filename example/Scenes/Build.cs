@@ -103,13 +103,4 @@ public static class Build
 	{
 		Go("MainController").AddComponent<MainController>().BuildPlatform = platform;
 	}
-
-	/// <summary>
-	/// Blank art: a sprite over a 1x1 texture.
-	/// </summary>
-	public static Sprite Blank()
-	{
-		Texture2D tex = new Texture2D(1, 1);
-		return Sprite.Create(tex, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-	}
 }

@@ -85,7 +85,7 @@ public static class Menu2DScene
 		knob.SettingsManager = settings;
 		knob.ButtonKnob = (RectTransform)Stretch(B.Image("Knob", scroll.transform).gameObject).transform;
 		knob.ButtonKnob.offsetMin = new Vector2(-80, 0);
-		knob.ButtonKnobDot = (RectTransform)B.Ui("Dot", knob.ButtonKnob, true, 80, 60).transform;
+		knob.ButtonKnobDot = (RectTransform)B.Ui("Dot", knob.ButtonKnob, true, 40, 60).transform;
 		settings.VRToggleButton = toggle;
 
 		settings.About = Page(extras, "About", settings);

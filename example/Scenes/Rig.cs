@@ -11,7 +11,7 @@ public static class Rig
 {
 	/// <summary>
 	/// The scene's "Cameras" object: CameraManager with the Cardboard prefab (in this scene's
-	/// Prefabs), the GearVR rig (on in a GearVR build) and the Vive and SteamVR Rift rigs, which
+	/// Prefabs), the Oculus rig (on in a GearVR or Rift build) and the Vive and SteamVR Rift rigs, which
 	/// CameraManager turns on for their platform.
 	/// </summary>
 	public static CameraManager Cameras(GameObject camera2D = null)
@@ -22,7 +22,8 @@ public static class Rig
 		// The Cardboard rig prefab, saved inactive: CameraManager turns its copy on.
 		cm.CameraCBPrefab = Body("CardboardMain", B.Prefabs(), false);
 		cm.CameraCBPrefab.AddComponent<Cardboard>();
-		cm.CameraVRHead = Head(Body("OVRCameraRig", go.transform, MainController.VRPublishMode == MainController.VRPublishModes.GearVR));
+		cm.CameraVRHead = Head(Body("OVRCameraRig", go.transform, MainController.VRPublishMode == MainController.VRPublishModes.GearVR ||
+			MainController.Platform == MainController.Platforms.Rift));
 		cm.CameraVIVEHead = Head(cm.CameraVIVEBase = Body("[CameraRig]", go.transform, false));
 		cm.CameraSteamRiftHead = Head(cm.CameraSteamRiftBase = Body("SteamRiftRig", go.transform, false));
 		return cm;

@@ -63,7 +63,6 @@ namespace UnityEngine
                 case Intent + ".setType": type = (string)args[0]; return this;
                 case Intent + ".putExtra": extras[(string)args[0]] = args[1]; return this;
                 case Intent + ".getAction": return action;
-                case Intent + ".getType": return type;
                 case Intent + ".getStringExtra":
                     object v;
                     return extras.TryGetValue((string)args[0], out v) ? v as string : null;

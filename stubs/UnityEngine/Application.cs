@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static string temporaryCachePath { get; set; }
 		public static string streamingAssetsPath { get; set; }
 		public static NetworkReachability internetReachability { get; set; }
-		public static RuntimePlatform platform { get; set; }
 		/// <summary>Every URL OpenURL was asked to open, in order.</summary>
 		public static List<string> OpenedUrls { get; } = new List<string>();
 		/// <summary>Set once Quit() was called.</summary>
@@ -27,7 +26,6 @@ namespace UnityEngine
 			temporaryCachePath = Path.Combine(persistentDataPath, "cache");
 			streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			platform = RuntimePlatform.LinuxPlayer;
 			OpenedUrls.Clear();
 			QuitRequested = false;
 		}

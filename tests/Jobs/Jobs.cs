@@ -25,13 +25,6 @@ public abstract class Jobs : Harness
 		foreach(string line in lines) ExampleApp.Command(line);
 	}
 
-	/// <summary>The headset's trigger or a screen tap: mouse button 0 down for a frame (the example has no command for it).</summary>
-	public static void Trigger()
-	{
-		Input.PressMouseButton(0);
-		Frames();
-	}
-
 	public static GameObject Go(string path)
 	{
 		GameObject go = ExampleApp.Find(path);
@@ -49,15 +42,6 @@ public abstract class Jobs : Harness
 	public static bool Opened(string path) => Go(path).GetComponent<EasyTween>().IsObjectOpened();
 	public int Count(string text) => (Log.Length - Log.Replace(text, "").Length) / text.Length;
 	public static bool Event(string name) => UnityEngine.Analytics.Analytics.Events.Any(e => e.name == name);
-
-	/// <summary>The app started on a device already in this state (set after the engine's reset).</summary>
-	public void StartWith(Action device, string platform = "Android", string content = null)
-	{
-		device();   // the stand-in's own reset is hooked first
-		EngineHost.OnReset += device;
-		try { Start(platform, content); }
-		finally { EngineHost.OnReset -= device; }
-	}
 
 	/// <summary>What an earlier run left: disclaimer agreed, viewer question answered.</summary>
 	public static void Returning(M.VRDisplayModes mode = M.VRDisplayModes.Display2D)

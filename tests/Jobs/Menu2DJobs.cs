@@ -103,8 +103,7 @@ public class Menu2DJobs : Jobs
 		string form = Settings + "Feedback/";
 		Do("click Canvas/CanvasInner/Header/SettingsButton", "wait 1", "click " + Settings + "Menu/Feedback", "wait 1");
 		Assert.Equal("", Go(form + "Email").GetComponent<InputField>().text);
-		Go(form + "Email").GetComponent<InputField>().text = "me@example.org";
-		Go(form + "Message").GetComponent<InputField>().text = "It froze";
+		Do("type " + form + "Email me@example.org", "type " + form + "Message It froze");
 		Go(form + "Bug").GetComponent<Toggle>().isOn = true;
 		Do("click " + form + "Submit", "wait 1");
 		Assert.Equal(new[] { ("me@example.org", "It froze", true) }, Appboy.AppboyBinding.Submissions);
@@ -112,7 +111,7 @@ public class Menu2DJobs : Jobs
 
 		Do("click " + Settings + "Menu/Feedback", "wait 1");
 		Assert.Equal(("me@example.org", "", false), (Go(form + "Email").GetComponent<InputField>().text, Go(form + "Message").GetComponent<InputField>().text, Go(form + "Bug").GetComponent<Toggle>().isOn));
-		Go(form + "Message").GetComponent<InputField>().text = "draft";
+		Do("type " + form + "Message draft");
 		Do("click " + form + "Cancel", "wait 1");
 		Assert.Equal("", Go(form + "Message").GetComponent<InputField>().text);
 		Assert.Single(Appboy.AppboyBinding.Submissions);

@@ -122,7 +122,7 @@ public class Menu3DJobs : Jobs
 		Assert.Equal("Harbour at Dawn", Text(Details + "Title"));
 
 		Do("gaze " + Details + "Back");
-		Trigger();   // clicks at once
+		Do("tap");   // clicks at once
 		Do("wait 1.5");
 		Assert.True(On("Menu/Main/Tiles") && !On("Menu/Main/Details"));
 	}

@@ -82,7 +82,7 @@ public class PlayerJobs : Jobs
 		Do("click Menu/Main/Details/Play");
 		Assert.True(Until(() => Logged("StartVideoAndUI") && !SceneTransition.Fading));
 		Do("wait 0.5");
-		Trigger();   // the pause menu, then back: left at about 1 s
+		Do("tap");   // the pause menu, then back: left at about 1 s
 		Do("wait 1", "click PauseMenuHolder/PauseMenu3D/Box/Back");
 		Assert.True(Until(() => Event("Exit Welcome")));
 		Assert.Equal("000-001", A.Events.Single(e => e.name == "Exit Welcome").data["Exit Time"]);

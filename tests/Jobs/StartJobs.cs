@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.VR;
 using Xunit;
 using M = MainController;
 
@@ -18,10 +17,10 @@ public class StartJobs : Jobs
 		Assert.Null(ExampleApp.Find("IntroCanvas"));   // the splash faded out and went
 
 		string[] prompts = { "PermissionPrompt", "PermissionPromptDenied", "PermissionPromptBlocked" };
-		foreach((string state, string prompt) in new[] { (null, prompts[0]), ("PERMISSION_DENIED", prompts[1]), ("PERMISSION_BLOCKED_OR_NEVER_ASKED", prompts[2]) })
+		foreach((string state, string prompt) in new[] { ("unasked", prompts[0]), ("denied", prompts[1]), ("blocked", prompts[2]) })
 		{
-			StartWith(() => AndroidJavaClass.PermissionState = state);
-			Do("wait 3");
+			Start();
+			Do("permission " + state, "wait 3");
 			Assert.Equal(new[] { prompt }, prompts.Where(p => On("PermissionCanvas/" + p)));
 			Assert.Null(Object.FindObjectOfType<SceneManager2D>());
 		}
@@ -36,7 +35,8 @@ public class StartJobs : Jobs
 	public void J02_StartOnGearVR()
 	{
 		Returning();
-		StartWith(() => Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork, "GearVR");
+		Start("GearVR");
+		Do("network mobile");
 		Assert.True(Until(() => On("Canvas/NoConnectionPopup/Box")));
 		Assert.Equal(3, M.Files.Length);
 		Do("wait 2");
@@ -52,10 +52,8 @@ public class StartJobs : Jobs
 	[Fact]
 	public void J03_StartOnADesktopHeadset()
 	{
-		ExampleApp.Platform = M.Platforms.Vive;
-		VRDevice.model = "";
-		Scene("SteamVRStart", PreloadScenes.SteamVRStart);
-		Frames(30);
+		Start("Vive");
+		Do("headset none", "wait 1");
 		Assert.Equal("VR Device Not Detected", Text("Canvas/Text"));
 		Assert.Null(Object.FindObjectOfType<PreloadSceneManager>());
 
@@ -63,6 +61,9 @@ public class StartJobs : Jobs
 		Assert.True(Logged("SteamVRDetect Start - Mode: Vive"));
 		Assert.True(On("Cameras/[CameraRig]"));
 		Assert.False(On("Cameras/[CameraRig]/Head/Main Camera/ReticleHolder"));
+
+		Menu3D("Rift");   // the Oculus rig, gazing
+		Assert.True(Go("Cameras/OVRCameraRig/EventSystem").GetComponent<GazeInputModuleSpecial>().isActiveAndEnabled);
 	}
 
 	[Fact]
@@ -89,7 +90,8 @@ public class StartJobs : Jobs
 	[Fact]
 	public void J25_ClearSavedPreferences()
 	{
-		StartWith(() => AndroidJavaClass.PermissionState = "PERMISSION_DENIED");
+		Start();
+		Do("permission denied");
 		M.HasDisclaimerBeenAgreed = true;
 		ClearPlayerPrefs clear = Go("Scripts").GetComponent<ClearPlayerPrefs>();
 		clear.ClearAllPrefs = true;

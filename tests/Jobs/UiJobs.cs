@@ -12,6 +12,9 @@ public class UiJobs : Jobs
 {
 	static PointerEventData Pointer(float dx = 0) => new PointerEventData(EventSystem.current) { delta = new Vector2(dx, 0) };
 
+	// Blank art: a sprite over a 1x1 texture
+	static Sprite Blank() => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+
 	[Fact]
 	public void J26_UIBehaviours()
 	{
@@ -22,7 +25,7 @@ public class UiJobs : Jobs
 		Assert.True(sounds.isPlaying);
 		Do("wait 1.5", "gaze Menu/Main/Details/Next");
 		Assert.False(sounds.isPlaying);
-		Trigger();
+		Do("tap");
 		Assert.True(sounds.isPlaying);
 		Assert.False(Go("Menu/Main/Details/Next").GetComponent<Image>().raycastTarget || Go("Menu/Main/Details/Next/Icon").GetComponent<Image>().raycastTarget);
 		Frames();   // the gaze no longer finds it: left
@@ -34,11 +37,14 @@ public class UiJobs : Jobs
 		((RectTransform)Go("Canvas").transform).sizeDelta = new Vector2(800, 1280);
 		Assert.Equal(-800f, ((RectTransform)Go("Canvas/CanvasInner/ExtrasMenu").transform).offsetMin.x);
 		ButtonKnobMananger knob = Object.FindObjectOfType<ButtonKnobMananger>();
-		knob.OnBeginDrag(Pointer());
-		knob.ButtonKnob.offsetMin = new Vector2(-5, 0);   // let go near the on end
-		knob.OnEndDrag(Pointer());
-		Do("wait 1");
-		Assert.Equal((0f, M.VRDisplayModes.Display3D), (knob.ButtonKnob.offsetMin.x, M.VRDisplayMode));
+		foreach((float x, float end, M.VRDisplayModes mode) in new[] { (-30f, 0f, M.VRDisplayModes.Display3D), (-70f, -80f, M.VRDisplayModes.Display2D) })
+		{
+			knob.OnBeginDrag(Pointer());
+			(knob.ButtonKnob.offsetMin, knob.ButtonKnob.offsetMax) = (new Vector2(x, 0), new Vector2(x + 80, 0));   // let go on one side of the middle, -40
+			knob.OnEndDrag(Pointer());
+			Do("wait 1");
+			Assert.Equal((end, mode), (knob.ButtonKnob.offsetMin.x, M.VRDisplayMode));
+		}
 
 		// the rest, which no scene of the example holds
 		GameObject root = null, text = null, model = null, anchor = null, head = null, sphere = null;
@@ -71,7 +77,7 @@ public class UiJobs : Jobs
 			model = B.Go("Model");
 			model.AddComponent<MeshRenderer>();
 			model.AddComponent<MaterialManager>().Color = Color.white;
-			(effect.Model, effect.Icon, effect.OnLookColor, effect.OnLookIcon) = (model, effect.GetComponent<Image>(), Color.gray, B.Blank());
+			(effect.Model, effect.Icon, effect.OnLookColor, effect.OnLookIcon) = (model, effect.GetComponent<Image>(), Color.gray, Blank());
 			head = B.Go("Head");
 			anchor = B.Go("Anchor");
 			anchor.AddComponent<SteamVRRiftFix>().Inherit = head;
@@ -158,7 +164,7 @@ public class UiJobs : Jobs
 			tile = B.Ui("Category").AddComponent<TileCategoryManager>();
 			Transform t = tile.transform;
 			tile.Image = B.Button("ImageMask", t, tile, "CloseDetails").gameObject;
-			B.Image("Image", tile.Image.transform).sprite = B.Blank();
+			B.Image("Image", tile.Image.transform).sprite = Blank();
 			(tile.Details, tile.Title, tile.StatusHolder, tile.Footer) = (B.Ui("Details", t), B.Ui("Title", t), B.Ui("StatusHolder", t), B.Ui("Footer", t));
 			tile.Status = B.Ui("Status", tile.StatusHolder.transform);
 			(tile.StatusNew, tile.StatusReady) = (B.Ui("New", tile.Status.transform), B.Ui("Ready", tile.Status.transform));

@@ -35,8 +35,7 @@ public class VrJobs : Jobs
 		Do("click " + Pages + "p0/T3", "wait 1.5", "click Menu/Main/Details/Play");
 		Assert.True(Until(() => Logged("VideoPlayerSceneMananger StartVideoAndUI")));
 		Assert.True(Until(() => !SceneTransition.Fading));
-		Cardboard.SDK.BackButtonPressed = true;
-		Frames();
+		Do("back");
 		Assert.True(Until(() => Count("SceneManager2D StartScene") > n + 1));
 		Assert.Null(Object.FindObjectOfType<VideoPlayerSceneMananger>());
 	}

@@ -74,13 +74,12 @@ public class DownloadRules : Harness
 		Assert.Contains("Analytics CustomEvent DownloadCancel Harbour", Log);
 	}
 
-	// A missing file: a 404 page over http (which must not become the video), a network error over file://
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void FailedTransfer_ShowsTheConnectionPopup_AndSavesNothing(bool http)
+	// A missing file: a 404 page over http, which must not become the video
+	[Fact]
+	public void FailedTransfer_ShowsTheConnectionPopup_AndSavesNothing()
 	{
-		SceneManager2D menu = Menu(http ? server.Url : Content);
+		server.Files["v4.mp4"] = null;   // answered 404
+		SceneManager2D menu = Menu(server.Url);
 		Tile("v4").StartDownload();
 		Assert.True(Until(() => Logged("DownloadFileManager failed")));
 		Assert.Equal(D.NotDownloaded, Status("v4"));

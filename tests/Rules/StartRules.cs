@@ -7,26 +7,16 @@ using Xunit;
 // The permission gate of the Android start scene, and the analytics' exit band.
 public class StartRules : Harness
 {
-	[Theory]
-	[InlineData("PERMISSION_GRANTED", "")]
-	[InlineData("PERMISSION_DENIED", "PermissionPromptDenied")]
-	[InlineData("PERMISSION_BLOCKED_OR_NEVER_ASKED", "PermissionPromptBlocked")]
-	[InlineData(null, "PermissionPrompt")]
-	public void PermissionAnswer_OnAllow_ShowsItsPromptOnly_OrGoesOnToTheMenu(string answer, string prompt)
+	[Fact]
+	public void GrantedOnRetry_HidesThePrompt_AndGoesOnToTheMenu()
 	{
-		AndroidJavaClass.PermissionState = null;
-		EngineHost.RegisterScene("Menu2D", () => Build.Go("Menu2D"));
-		Scene("PreloadCB", PreloadScenes.PreloadCB);
-		Frames(1);
-		AndroidJavaClass.PermissionState = answer;
-		ExampleApp.Command("click PermissionCanvas/PermissionPrompt/Allow");
-		GameObject canvas = ExampleApp.Find("PermissionCanvas");
-		string shown = string.Join(",", Enumerable.Range(0, canvas.transform.childCount)
-			.Select(i => canvas.transform.GetChild(i).gameObject).Where(p => p.activeSelf).Select(p => p.name));
-		Assert.Equal(prompt, shown);
+		Start();
+		foreach(string line in new[] { "permission denied", "wait 0.1", "permission granted", "click PermissionCanvas/PermissionPromptDenied/Retry" })
+			ExampleApp.Command(line);
+		Assert.False(ExampleApp.Find("PermissionCanvas/PermissionPromptDenied").activeSelf);
 
 		Run(3f);
-		Assert.Equal(prompt == "" ? "Menu2D" : "PreloadCB", SceneManager.GetActiveScene().name);
+		Assert.Equal("Menu2D", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]

@@ -117,7 +117,6 @@ namespace UnityEngine
 
 		public static void Quit() { Broadcast("OnApplicationQuit"); }
 		public static void SetFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }
-		public static void SetPause(bool paused) { Broadcast("OnApplicationPause", paused); }
 
 		static void Broadcast(string message, params object[] args)
 		{
