@@ -31,7 +31,7 @@ public static class Menu3DScene
 
 		Transform ui = B.Ui("Menu").transform;
 		sm.Main = B.Ui("Main", ui, false);
-		B.Tween(sm.Main);
+		B.Tween(sm.Main).animationParts.IsFadeEnabled = true;   // StartScene makes Main transparent; its tween fades it in
 		sm.Tiles = B.Ui("Tiles", sm.Main.transform);
 		tiles.BaseCanvas = B.Ui("Pages", sm.Tiles.transform);
 		tiles.Tile = Tile(prefabs, sounds);

@@ -1,8 +1,10 @@
 // Stand-in for the EasyTween UI tween package: a component that slides and resizes its RectTransform
-// between a closed and an opened state in the frame loop (scaled time) and raises an event at each end.
+// (and, where enabled, fades the UI graphics under it) between a closed and an opened state in the
+// frame loop (scaled time) and raises an event at each end.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 public class EasyTween : MonoBehaviour
 {
@@ -36,6 +38,7 @@ public class EasyTween : MonoBehaviour
     {
         public PositionAnim PositionPropetiesAnim = new PositionAnim();
         public SizeAnim SizePropetiesAnim = new SizeAnim();
+        public bool IsFadeEnabled;     // the alpha of the graphics under the object, itself and inactive ones included: 0 closed, 1 opened
     }
 
     public Parts animationParts = new Parts();
@@ -102,6 +105,9 @@ public class EasyTween : MonoBehaviour
             rect.offsetMin = Vector3.Lerp(s.StartSizeMin, s.EndSizeMin, t);
             rect.offsetMax = Vector3.Lerp(s.StartSizeMax, s.EndSizeMax, t);
         }
+        if (animationParts.IsFadeEnabled)
+            foreach (Graphic g in GetComponentsInChildren<Graphic>(true))
+                g.color = new Color(g.color.r, g.color.g, g.color.b, t);
 
         if (t == (opened ? 1f : 0f))
         {

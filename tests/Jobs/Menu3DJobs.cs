@@ -42,6 +42,7 @@ public class Menu3DJobs : Jobs
 		}
 
 		Name3D();
+		Assert.Equal(1f, Go(Pages + "p1/T8/Title").GetComponent<Text>().color.a);   // faded in with Main, its page off then
 		Do("click " + Pages + "p1/T8", "wait 1.5", "click " + Details + "Play", "wait 5", "key Escape");   // the baked video, and back
 		Assert.True(Until(() => Count("SceneManager3D StartScene") == 2));
 		Assert.True(Until(() => On("Menu/Main") && Opened("Menu/Main")));
@@ -55,7 +56,9 @@ public class Menu3DJobs : Jobs
 		Menu3D();
 		Do("click " + Pages + "p0/T0", "wait 0.5");
 		Assert.True(On("Menu/UICover") && On("SphereMonoIn"));
+		Assert.Equal(0f, Go("Menu/Main/Paging/Next").GetComponent<Image>().color.a);   // Main fades out meanwhile
 		Do("wait 1");
+		Assert.Equal(1f, Go(Details + "Title").GetComponent<Text>().color.a);
 		Assert.Equal(("Harbour at Dawn", "450 MB", "2:05 min"), (Text(Details + "Title"), Text(Details + "Size"), Text(Details + "Duration")));
 		Assert.True(On(Details + "Download") && !On("Menu/Main/Tiles") && !On("Menu/UICover") && !On("SphereMonoIn"));
 		MaterialManager sphere = Go("SphereMono").GetComponent<MaterialManager>();
@@ -70,6 +73,7 @@ public class Menu3DJobs : Jobs
 
 		Do("click " + Details + "Back", "wait 1.5");
 		Assert.True(On("Menu/Main/Tiles") && !On("Menu/Main/Details"));
+		Assert.Equal(1f, Go("Menu/Main/Paging/Next").GetComponent<Image>().color.a);
 		Assert.Equal("Background", sphere.Texture.name);
 		Assert.False(On(Pages + "p0/T0/Status/New"));   // seen now
 		Assert.True(On(Pages + "p0/T1/Status/Coming"));
