@@ -186,8 +186,8 @@ public class MainController : MonoBehaviour {
         SceneManager2D menu2D = FindObjectOfType<SceneManager2D>();
         SceneManager3D menu3D = FindObjectOfType<SceneManager3D>();
 
-        if (!contentReady) {
-            if (ShowNoConnection && preload != null && preload.NoConnectionPopup != null) {
+        if (!contentReady && preload != null) {
+            if (ShowNoConnection && preload.NoConnectionPopup != null) {
                 Debug.Log("MainController StartLoadedScene no content, ShowNoConnection " + loadedScene);
                 preload.ShowNoConnection();
             }
@@ -197,9 +197,11 @@ public class MainController : MonoBehaviour {
         } else if (menu2D != null) {
             Debug.Log("MainController StartLoadedScene Menu2D " + loadedScene);
             menu2D.StartScene();
+            if (!contentReady) menu2D.HandleConnectionError();
         } else if (menu3D != null) {
             Debug.Log("MainController StartLoadedScene Menu3D " + loadedScene);
             menu3D.StartScene();
+            if (!contentReady) menu3D.HandleConnectionError();
         }
     }
 

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.VR;
@@ -84,6 +85,13 @@ public class StartJobs : Jobs
 		Assert.True(Until(() => Count("LoadContent ready") == 2));
 		Assert.True(Logged("LoadContent using the saved catalogue"));
 		Assert.Equal(new[] { "v1", "v2", "v5" }, M.Files.Select(f => f.id));
+
+		Directory.Delete(Data, true);   // a new data folder, the server still gone: nothing at all
+		Start("Android", url);
+		Assert.True(Until(() => Logged("SceneManager2D StartScene")));
+		Do("wait 1.5");
+		Assert.Empty(Object.FindObjectsOfType<TileManager>());
+		Assert.True(Opened("Canvas/ConnectionPopup") && On("Canvas/ConnectionPopup/Box"));
 	}
 
 	[Fact]

@@ -58,7 +58,7 @@ public class ContentRules : Harness
 	}
 
 	[Fact]
-	public void SavedCopy_UsedWhenTheServerIsDownOrSendsJunk()
+	public void SavedCopy_UsedWhenTheServerSendsJunk()
 	{
 		Load(FileUrl(Folder(Video("a", ""), Video("b", ""))));
 		string saved = File.ReadAllText(Path.Combine(Data, "catalogue.xml"));
@@ -71,15 +71,10 @@ public class ContentRules : Harness
 		}
 		Assert.Equal(new[] { "a", "b" }, MainController.Files.Select(f => f.id));
 		Assert.Equal(saved, File.ReadAllText(Path.Combine(Data, "catalogue.xml")));
-
-		NewWorld();
-		Load(DeadUrl());
-		Assert.Contains("server error", Log);
-		Assert.Equal(new[] { "a", "b" }, MainController.Files.Select(f => f.id));
 	}
 
 	[Fact]
-	public void NothingAtAll_ShowsTheNoConnectionPopup_AndStartsNoMenu()
+	public void NothingAtAll_ShowsTheNoConnectionPopup_ThenTheMenuWithItsConnectionPopup()
 	{
 		Start("GearVR", DeadUrl());
 		PreloadSceneManager preload = null;
@@ -87,9 +82,14 @@ public class ContentRules : Harness
 			preload.NoConnectionPopup.GetComponent<EasyTween>().IsObjectOpened()));
 		Assert.Contains("Error: MainController LoadContent no catalogue from the server nor a saved copy", Log);
 		Assert.Empty(MainController.Files);
-		Frames(300);
 		Assert.DoesNotContain("StartLoadedScene Preload", Log);
-		Assert.Null(Object.FindObjectOfType<SceneManager3D>());
+
+		ExampleApp.Command("click Canvas/NoConnectionPopup/Box/OK");
+		SceneManager3D menu = null;
+		Assert.True(Until(() => Logged("SceneManager3D StartScene") && (menu = Object.FindObjectOfType<SceneManager3D>()) != null));
+		Assert.True(Until(() => Logged("SceneTransition FadeToMenu3DFinish") && !ExampleApp.Find("CoverCanvas(Clone)").activeInHierarchy));
+		Assert.True(menu.ConnectionPopup.GetComponent<EasyTween>().IsObjectOpened());
+		Assert.Empty(Object.FindObjectsOfType<Tile3DManager>());
 	}
 
 	// A loopback URL nobody answers
