@@ -22,7 +22,7 @@ public static class Rig
 		// The Cardboard rig prefab, saved inactive: CameraManager turns its copy on.
 		cm.CameraCBPrefab = Body("CardboardMain", B.Prefabs(), false);
 		cm.CameraCBPrefab.AddComponent<Cardboard>();
-		cm.CameraVRHead = Head(Body("OVRCameraRig", go.transform, MainController.VRPublishMode == MainController.VRPublishModes.GearVR ||
+		cm.CameraVRHead = Head(Body("OVRCameraRig", go.transform, MainController.Platform == MainController.Platforms.GearVR ||
 			MainController.Platform == MainController.Platforms.Rift));
 		cm.CameraVIVEHead = Head(cm.CameraVIVEBase = Body("[CameraRig]", go.transform, false));
 		cm.CameraSteamRiftHead = Head(cm.CameraSteamRiftBase = Body("SteamRiftRig", go.transform, false));
