@@ -17,9 +17,9 @@ public class Button3DEffectManager : MonoBehaviour, IPointerEnterHandler, IPoint
 	MaterialManager ModelMatMan;
 
 	// Use this for initialization
-	void Start () {
-		// Originals are captured once at Start, so later changes to the base colour or sprite are
-		// overwritten on exit.
+	void Awake () {
+		// Originals are captured once at Awake, before any OnDisable, so later changes to the base
+		// colour or sprite are overwritten on exit.
 		this.OrigSprite = this.Icon.sprite;
 		this.ModelMatMan = this.Model.GetComponent<MaterialManager> ();
 		this.OrigColor = ModelMatMan.Color;

@@ -23,7 +23,7 @@ public class ButtonLookAnim : MonoBehaviour, IPointerEnterHandler, IPointerExitH
 	private Image image;
 
 	// Use this for initialization
-	void Start () 
+	void Awake () 
 	{
 		// Keeps one slot per entry in Text; null entries stay null and are skipped by the same
 		// null check later.

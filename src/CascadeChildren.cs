@@ -42,7 +42,7 @@ public class CascadeChildren : MonoBehaviour {
 			// -100 and -250, with total height 400.
 			pos += rTran.sizeDelta.y + Margin;
 		}
-		vector2.x = RectTransform.anchoredPosition.x;
+		vector2.x = RectTransform.sizeDelta.x;
 		vector2.y = pos;
 		RectTransform.sizeDelta = vector2;
 	}

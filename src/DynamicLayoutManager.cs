@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine.UI;
 
@@ -83,8 +84,8 @@ public class DynamicLayoutElement
 				Type = Types.Text;
 			}
 
-			MarginTop = float.Parse(data["margin-top"].InnerText);
-			MarginBottom = float.Parse(data["margin-bottom"].InnerText);
+			MarginTop = float.Parse(data["margin-top"].InnerText, CultureInfo.InvariantCulture);
+			MarginBottom = float.Parse(data["margin-bottom"].InnerText, CultureInfo.InvariantCulture);
 		}
 		else if(data.Name == "image-element")
 		{
@@ -94,7 +95,7 @@ public class DynamicLayoutElement
 			// A failed download marks the element invalid, but the remaining fields are still
 			// parsed.
 			IsValid = ImageFile.IsValid;
-			ImageWidth = float.Parse(data["image-width"].InnerText);
+			ImageWidth = float.Parse(data["image-width"].InnerText, CultureInfo.InvariantCulture);
 			Link = data["link"].InnerText;
 
 			if(Link != string.Empty)
@@ -107,8 +108,8 @@ public class DynamicLayoutElement
 				Type = Types.Image;
 			}
 
-			MarginTop = float.Parse(data["margin-top"].InnerText);
-			MarginBottom = float.Parse(data["margin-bottom"].InnerText);
+			MarginTop = float.Parse(data["margin-top"].InnerText, CultureInfo.InvariantCulture);
+			MarginBottom = float.Parse(data["margin-bottom"].InnerText, CultureInfo.InvariantCulture);
 		}
 
 		yield return null;
@@ -165,8 +166,7 @@ public class DynamicLayoutManager : MonoBehaviour
 				else
 					goText.fontStyle = FontStyle.Normal;
 
-				// An unparseable colour leaves the prefab colour unchanged here; the link branch
-				// instead applies whatever TryParse outputs.
+				// An unparseable colour leaves the prefab colour unchanged, here and in the link branch.
 				if(ColorUtility.TryParseHtmlString(Element.FontColor, out color))
 	 				goText.color = color;
 
@@ -201,8 +201,8 @@ public class DynamicLayoutManager : MonoBehaviour
 				else
 					goText.fontStyle = FontStyle.Normal;
 
-				ColorUtility.TryParseHtmlString(Element.FontColor, out color);
-				goText.color = color;
+				if(ColorUtility.TryParseHtmlString(Element.FontColor, out color))
+					goText.color = color;
 
 				ColorUtility.TryParseHtmlString(Element.LinkColor, out color);
 
@@ -327,6 +327,8 @@ public class DynamicLayoutManager : MonoBehaviour
 			{
 				for(int i = 0; i < TargetGO.Length; i++)
 					SetAlphaValue(TargetGO[i].transform, 0.0f);
+				// Once only: the content is faded in after this, and a re-cascade must not hide it again.
+				InitAsTransparent = false;
 			}
 		}
 		else

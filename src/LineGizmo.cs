@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class LineGizmo : MonoBehaviour {
     /// <summary>
-    /// Hides Component.transform; it is cached in Awake, and OnDrawGizmos uses it.
+    /// Hides Component.transform; it is cached in Awake, or in OnDrawGizmos when that comes first.
     /// </summary>
     private Transform transform;
     [Range(0.1f, 100.0f)]
@@ -17,10 +17,10 @@ public class LineGizmo : MonoBehaviour {
         transform = gameObject.transform;
     }
     /// <summary>
-    /// Draws in the editor even when not playing; if Awake has not run yet, the cached transform is
-    /// null.
+    /// Draws in the editor even when not playing, before Awake has run.
     /// </summary>
     void OnDrawGizmos () {
+        if (transform == null) transform = gameObject.transform;
         Gizmos.color = RayColor;
         Gizmos.DrawLine(transform.position, transform.position + transform.forward * Distance);
     }

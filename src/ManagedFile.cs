@@ -71,12 +71,14 @@ public class ManagedFile {
     }
 
     /// <summary>
-    /// Copy constructor: copies catalogue fields and makes new WWWFileImage wrappers. baseUrl,
-    /// basePath, cachePath, idxInCat, titleDetail is copied but DownloadProgress and downloadMode
-    /// are not, so UpdateVideoFile on a copy builds paths from null prefixes.
+    /// Copy constructor: copies catalogue fields and locations and makes new WWWFileImage wrappers.
+    /// idxInCat, DownloadProgress and downloadMode are not copied.
     /// </summary>
     public ManagedFile(ManagedFile f) {
         idx = f.idx;
+        baseUrl = f.baseUrl;
+        basePath = f.basePath;
+        cachePath = f.cachePath;
         id = f.id;
         categoryId = f.categoryId;
         baked = f.baked;
@@ -126,7 +128,7 @@ public class ManagedFile {
 
     /// <summary>
     /// Builds a file entry from one catalogue row. Missing keys become empty strings through
-    /// GetStringFromDictionaryByKey, except "book-link".
+    /// GetStringFromDictionaryByKey.
     /// </summary>
     public ManagedFile(int idx, Dictionary<string, string> item, string baseUrl, string basePath, string streamingPath, string cachePath) {
         this.idx = idx;
@@ -145,8 +147,7 @@ public class ManagedFile {
         release = GetStringFromDictionaryByKey(item, "release-date");
         coming = GetStringFromDictionaryByKey(item, "coming");
 
-        // Desktop headsets take the "-h" file and size, GearVR and non-low Android the "-m" one.
-        // On other platforms, IOS included, type, file and size stay null.
+        // Desktop headsets take the "-h" file and size, GearVR, IOS and non-low Android the "-m" one.
         if (MainController.Platform == MainController.Platforms.Vive || MainController.Platform == MainController.Platforms.Rift || MainController.Platform == MainController.Platforms.SteamRift) {
             type = GetStringFromDictionaryByKey(item, "type");
             file = GetStringFromDictionaryByKey(item, "file-h");
@@ -159,7 +160,7 @@ public class ManagedFile {
             size = GetStringFromDictionaryByKey(item, "size-mb-m");
         }
 
-        if (MainController.Platform == MainController.Platforms.Android) {
+        if (MainController.Platform == MainController.Platforms.Android || MainController.Platform == MainController.Platforms.IOS) {
 
             // Low-end Android devices get the "-l" file and are always played as mono.
             if (MainController.DeviceIsLow) {
@@ -182,9 +183,7 @@ public class ManagedFile {
         shareTitle = GetStringFromDictionaryByKey(item, "share-title");
         shareText = GetStringFromDictionaryByKey(item, "share-text");
         shareUrl = GetStringFromDictionaryByKey(item, "share-url");
-        // Indexed directly, so a row without "book-link" throws KeyNotFoundException and the entry
-        // is not built.
-        booklink = item["book-link"];
+        booklink = GetStringFromDictionaryByKey(item, "book-link");
         url = baseUrl + file;
 
         // A baked file ships with the app: its path is the bare file name and it counts as
@@ -216,7 +215,7 @@ public class ManagedFile {
         sizeMB = sm;
 
         float ds = 0;
-        float.TryParse(duration, out ds);
+        float.TryParse(duration, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ds);
         durationSec = ds;
     }
 

@@ -25,8 +25,7 @@ public class PauseHandler : MonoBehaviour {
     }
 
     /// <summary>
-    /// isPaused stops the pause from repeating every frame while the headset stays off. timeScale
-    /// is set inside the loop, so with no sources time is not frozen.
+    /// isPaused stops the pause from repeating every frame while the headset stays off.
     /// </summary>
     void OnCheckPause() {
         if (!isPaused) {
@@ -35,8 +34,8 @@ public class PauseHandler : MonoBehaviour {
                 if (ActiveAudioSources[i].isPlaying) {
                     ActiveAudioSources[i].Pause();
                 }
-                Time.timeScale = 0f;
             }
+            Time.timeScale = 0f;
         }
     }
 
@@ -45,8 +44,8 @@ public class PauseHandler : MonoBehaviour {
             isPaused = false;
             for (int i = 0; i < ActiveAudioSources.Length; ++i) {
                 ActiveAudioSources[i].UnPause();
-                Time.timeScale = 1f;
             }
+            Time.timeScale = 1f;
         }
     }
 }

@@ -387,7 +387,7 @@ public class SceneManager2D : MonoBehaviour {
     void Update() {
 
         // The back key closes the innermost open layer first: settings menu, then its sub page,
-        // then an open tile. With nothing open it toggles the quit popup.
+        // then an open tile. With nothing open, and no rotate popup, it toggles the quit popup.
         if (Input.GetKeyDown(KeyCode.Escape)) {
 
             if (CurrentBackAction == CurrentBackActions.CloseSettingsMenu) {
@@ -396,13 +396,13 @@ public class SceneManager2D : MonoBehaviour {
                 settingsMananger.CloseMenuDetailPage();
             } else if (tileListManager.IsTileOpen()) {
                 tileListManager.CloseCurrentTile();
-            } else {
+            } else if (!videoWaitingToStart) {
                 QuitPopupToggle();
             }
         }
 
         // While the rotate popup is up, Escape closes it here as well as running the back action
-        // above, so one press can close the popup and, for example, toggle the quit popup.
+        // above, so one press can close the popup and an open tile.
         if (videoWaitingToStart && !videoStarted) {
             if (Input.GetKeyDown(KeyCode.Escape)) {
                 videoWaitingToStart = false;

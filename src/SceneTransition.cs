@@ -63,6 +63,8 @@ public class SceneTransition : MonoBehaviour
 
 			instance.ActiveZones = ActiveZones;
 
+			// Not initialised: its Update must not run in the frame before it is gone.
+			enabled = false;
 			Destroy(this.gameObject);
 		}
 
@@ -244,7 +246,8 @@ public class SceneTransition : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unscaled time keeps fades running while timeScale is 0. The lower bound guarantees t always
+	/// Unscaled time keeps fades running while timeScale is 0, and the pauses wait for real
+	/// time. The lower bound guarantees t always
 	/// moves. The upper bound stops one long frame, such as the one after a scene load, from
 	/// skipping most of the fade. Example: 0.5 s at 60 fps is about 0.0167 per frame, so about 30
 	/// frames.
@@ -267,7 +270,7 @@ public class SceneTransition : MonoBehaviour
 
 		CoverImage.color = aColor;
 
-        yield return new WaitForSeconds(aFadePause);
+        yield return new WaitForSecondsRealtime(aFadePause);
 
 		while(t > 0f)
         {
@@ -339,7 +342,7 @@ public class SceneTransition : MonoBehaviour
 
 		CoverImage.color = aColor;
 
-        yield return new WaitForSeconds(aFadePause);
+        yield return new WaitForSecondsRealtime(aFadePause);
 
         // In headset mode an empty scene is shown first. The camera and orientation are switched
         // while nothing is drawn, with blankScreenDuration before and after, which adds about 1 s
@@ -385,7 +388,7 @@ public class SceneTransition : MonoBehaviour
 
 		CoverImage.color = aColor;
 
-        yield return new WaitForSeconds(aFadePause);
+        yield return new WaitForSecondsRealtime(aFadePause);
 
 		while(t > 0f)
 		{
@@ -454,7 +457,7 @@ public class SceneTransition : MonoBehaviour
 
 		CoverImage.color = aColor;
 
-        yield return new WaitForSeconds(aFadePause);
+        yield return new WaitForSecondsRealtime(aFadePause);
 
 		if(MainController.VRPublishMode == MainController.VRPublishModes.Cardboard)
         {
@@ -572,7 +575,7 @@ public class SceneTransition : MonoBehaviour
 
 		CoverImage.color = aColor;
 
-        yield return new WaitForSeconds(aFadePause);
+        yield return new WaitForSecondsRealtime(aFadePause);
 
 		if(MainController.VRPublishMode == MainController.VRPublishModes.Cardboard)
         {
@@ -684,7 +687,7 @@ public class SceneTransition : MonoBehaviour
 
 		CoverImage.color = aColor;
 
-        yield return new WaitForSeconds(aFadePause);
+        yield return new WaitForSecondsRealtime(aFadePause);
 
         if(MainController.VRPublishMode == MainController.VRPublishModes.Cardboard)
         {
@@ -727,7 +730,7 @@ public class SceneTransition : MonoBehaviour
 
 		CoverImage.color = aColor;
 
-        yield return new WaitForSeconds(aFadePause);
+        yield return new WaitForSecondsRealtime(aFadePause);
 
 		while(t > 0f)
 		{

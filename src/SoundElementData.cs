@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -20,10 +21,10 @@ public class SoundElementData
         string[] split = data.Split('|');
         this.Title      = split[0];
         this.AudioClip  = split[1];
-        // float.Parse uses the current culture, so a comma-decimal locale reads "0.5" differently.
-        this.Volume     = float.Parse(split[2]);
-        this.Spacial    = float.Parse(split[3]);
-        this.Position   = new Vector3(float.Parse(split[4]), float.Parse(split[5]), float.Parse(split[6]));
+        // Decimals are written with a dot, whatever the device's culture.
+        this.Volume     = float.Parse(split[2], CultureInfo.InvariantCulture);
+        this.Spacial    = float.Parse(split[3], CultureInfo.InvariantCulture);
+        this.Position   = new Vector3(float.Parse(split[4], CultureInfo.InvariantCulture), float.Parse(split[5], CultureInfo.InvariantCulture), float.Parse(split[6], CultureInfo.InvariantCulture));
         this.KeyFrameTime = int.Parse(split[7]);
         // Only 1 means muted; any other integer means unmuted.
         this.Mute = int.Parse(split[8]) == 1 ? true : false;

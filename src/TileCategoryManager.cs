@@ -110,9 +110,7 @@ public class TileCategoryManager : MonoBehaviour
 	    	vector2.x = DetailsRect.offsetMax.x;
 	    	vector2.y = -ImageHeight;
 	    	StatusRect.offsetMax = vector2;
-	    	// Takes the details top y from the line above; the x given here is overwritten a few
-	    	// lines further down.
-	    	TileButtonRect.offsetMin = vector2;
+	    	TileButtonRect.offsetMax = vector2;
 	    	vector2.x = DetailsRect.offsetMin.x;
 	    	vector2.y = -ImageHeight + detailsStartSize.y;
 	    	DetailsRect.offsetMin = vector2;

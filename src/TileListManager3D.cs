@@ -64,8 +64,9 @@ public class TileListManager3D : MonoBehaviour
 				// computed. Only TileAnchorsEven is ever read.
 				if(TileAnchorsEven != null && TileAnchorsEven.Length > 0) {
 					Pose tilePosition = GetTilePositionAnchored(j, tilesInPage);
-					newTile.transform.localPosition = tilePosition.position;
-					newTile.transform.localRotation = tilePosition.rotation;
+					// The anchor's pose is in world space.
+					newTile.transform.position = tilePosition.position;
+					newTile.transform.rotation = tilePosition.rotation;
 					newTile.transform.localScale = tilePosition.scale;
 				} else {
 					Pose tilePosition = GetTilePositionDynamic(j, tilesInPage);
@@ -116,9 +117,10 @@ public class TileListManager3D : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Wraps around and enables only the current page by its name lookup.
+	/// Wraps around and enables only the current page by its name lookup; with no pages, does nothing.
 	/// </summary>
 	public void NextPage() {
+		if(TotalPages == 0) return;
 		currentPage++;
 		if(currentPage >= TotalPages ) {
 			currentPage = 0;
@@ -130,6 +132,7 @@ public class TileListManager3D : MonoBehaviour
 	}
 	
 	public void PrevPage() {
+		if(TotalPages == 0) return;
 		currentPage--;
 		if(currentPage < 0) {
 			currentPage = TotalPages - 1;

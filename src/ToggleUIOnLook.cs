@@ -14,9 +14,10 @@ public class ToggleUIOnLook : MonoBehaviour, IPointerExitHandler
     void Start()
     {
         image = GetComponent<Image>();
-        // The icon check below cannot catch a missing "Icon" child, because FindChild followed by
-        // GetComponent throws first.
-        icon = transform.FindChild("Icon").GetComponent<Image>();
+        // The "Icon" child is optional.
+        Transform iconTransform = transform.FindChild("Icon");
+        if (iconTransform != null)
+            icon = iconTransform.GetComponent<Image>();
     }
 
     public void OnPointerExit(PointerEventData eventData)

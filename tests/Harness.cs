@@ -45,6 +45,14 @@ public abstract class Harness : IDisposable
 		MainConfig.ContentUrl = FileUrl(Content);
 	}
 
+	/// <summary>A culture that writes decimals with a comma and groups digits with a dot, as many devices do.</summary>
+	public static CultureInfo CommaCulture()
+	{
+		CultureInfo c = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		(c.NumberFormat.NumberDecimalSeparator, c.NumberFormat.NumberGroupSeparator) = (",", ".");
+		return c;
+	}
+
 	static string RepoPath([CallerFilePath] string file = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), ".."));
 
 	/// <summary>A folder as a file:// base URL ending with '/'.</summary>

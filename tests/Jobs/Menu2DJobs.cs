@@ -156,6 +156,9 @@ public class Menu2DJobs : Jobs
 		Assert.True(On("Canvas/RotateToStartPopup/Box"));
 		Do("key Escape", "wait 1");
 		Assert.False(On("Canvas/RotateToStartPopup/Box"));
+		Do("click " + Tiles2D + "Tile3/TileButton", "wait 1", "click " + Tiles2D + "Tile3/Details/DetailsMask/MoreDetails/Play", "wait 1", "click " + Tiles2D + "TileBackButton", "wait 1");
+		Do("key Escape", "wait 1");   // the popup up, nothing else open: it closes, no quit popup
+		Assert.False(On("Canvas/RotateToStartPopup/Box") || On("Canvas/QuitPopup/Box"));
 		Do("click " + Tiles2D + "Tile3/TileButton", "wait 1", "click " + Tiles2D + "Tile3/Details/DetailsMask/MoreDetails/Play", "wait 1", "orientation LandscapeLeft");
 		Assert.True(Until(() => Logged("VideoPlayerSceneMananger Init")));
 		Assert.Equal("v5", M.SelectedVideo.id);

@@ -51,6 +51,29 @@ public class Menu3DJobs : Jobs
 	}
 
 	[Fact]
+	public void Tiles3D_OnSceneAnchors_TakeTheAnchorsPose()
+	{
+		M.HasDisclaimerBeenAgreed = true;
+		Start("GearVR");
+		Transform anchors = null;
+		EngineHost.RegisterScene("Menu3D", () =>
+		{
+			Menu3DScene.Build();
+			Transform menu = GameObject.Find("Menu").transform;
+			(menu.position, menu.rotation) = (new Vector3(0, 1, 3), Quaternion.Euler(0, 30, 0));   // the canvas placed in the world
+			anchors = Build.Go("Anchors", menu.Find("Main/Tiles")).transform;
+			for(int i = 0; i < 8; i++) Build.Go("A" + i, anchors).transform.localPosition = new Vector3(i, 0, 0);
+			GameObject.Find("Scripts").GetComponent<TileListManager3D>().TileAnchorsEven = Enumerable.Range(0, 8).Select(i => anchors.GetChild(i).gameObject).ToArray();
+		});
+		InMenu3D();
+		for(int i = 0; i < 3; i++)
+		{
+			Transform tile = Go(Pages + "p0/T" + i).transform;
+			Assert.True(tile.position == anchors.GetChild(i).position && tile.rotation == anchors.GetChild(i).rotation);
+		}
+	}
+
+	[Fact]
 	public void J14_Details3D()
 	{
 		Menu3D();

@@ -48,6 +48,7 @@ public class UiJobs : Jobs
 
 		// the rest, which no scene of the example holds
 		GameObject root = null, text = null, model = null, anchor = null, head = null, sphere = null;
+		Text prompt = null;
 		ButtonPressAnim press = null; ButtonManager down = null; CascadeChildren cascade = null; VRToggleManager toggle = null;
 		VRToggleButtonManager vrButton = null; ToggleOnLook look = null; Button3DEffectManager effect = null; SceneDragManager drag = null;
 		EngineHost.RegisterScene("PreloadCB", () => B.Go("Loaded"));
@@ -59,6 +60,9 @@ public class UiJobs : Jobs
 			press.Text = text;
 			press.PressedTextColor = Color.gray;
 			press.OrigTextColor = Color.white;
+			prompt = B.Text("Prompt", null);
+			ButtonLookAnim promptLook = prompt.gameObject.AddComponent<ButtonLookAnim>();
+			(promptLook.Text, promptLook.OrigTextColor) = (new[] { prompt.gameObject }, Color.green);
 			down = root.AddComponent<ButtonManager>();
 			down.OnPointerDownEvent = new ButtonManagerEvent();
 			down.OnPointerDownEvent.AddPersistentListener(down.gameObject, "SetActive", false);
@@ -89,10 +93,16 @@ public class UiJobs : Jobs
 			B.Go("Landscape").AddComponent<TransitionToCB>();
 			B.Go("OBB").AddComponent<PreloadOBBCheck>();
 		});
+		// a prompt and a button hidden before their Start: their colours put back, nothing thrown
+		int exceptions = Count("Exception");
+		prompt.gameObject.SetActive(false);
+		effect.gameObject.SetActive(false);
+		effect.gameObject.SetActive(true);
+		Assert.Equal((Color.green, exceptions), (prompt.color, Count("Exception")));
 		Screen.orientation = ScreenOrientation.Portrait;
 		Frames(6);
 		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
-		Assert.Equal((-100f, -250f, 400f), (((RectTransform)cascade.transform.GetChild(0)).anchoredPosition.y, ((RectTransform)cascade.transform.GetChild(1)).anchoredPosition.y, ((RectTransform)cascade.transform).sizeDelta.y));
+		Assert.Equal((-100f, -250f, new Vector2(100, 400)), (((RectTransform)cascade.transform.GetChild(0)).anchoredPosition.y, ((RectTransform)cascade.transform.GetChild(1)).anchoredPosition.y, ((RectTransform)cascade.transform).sizeDelta));
 
 		press.OnPointerDown(Pointer());
 		Assert.Equal(Color.gray, text.GetComponent<Text>().color);
@@ -139,6 +149,7 @@ public class UiJobs : Jobs
 		drag.OnPointerUp(Pointer());
 		Assert.False(sphere.activeSelf);
 
+		System.Globalization.CultureInfo.CurrentCulture = CommaCulture();   // the record's dot decimals on a comma device
 		SoundElementData sound = new SoundElementData("Gull|gull.wav|0.5|1|1|2|3|40|1");
 		Assert.Equal(("Gull", "gull.wav", 0.5f, new Vector3(1, 2, 3), 40, true), (sound.Title, sound.AudioClip, sound.Volume, sound.Position, sound.KeyFrameTime, sound.Mute));
 		Object.FindObjectOfType<PreloadOBBCheck>().CheckOBB();
@@ -175,7 +186,10 @@ public class UiJobs : Jobs
 			(tile3D.StatusNew, tile3D.StatusReady, tile3D.Cover) = (B.Ui("New", tile3D.transform), B.Ui("Ready", tile3D.transform), B.Ui("Cover", tile3D.transform));
 		});
 		tile.Category = tile3D.Category = category;
+		RectTransform button = (RectTransform)tile.TileButton.transform;
+		float left = button.offsetMin.x;
 		tile.Init();
+		Assert.Equal((left, ((RectTransform)tile.Details.transform).offsetMax), (button.offsetMin.x, button.offsetMax));   // the button's top at the details' top
 		tile3D.Init();
 		Assert.Equal((true, false, true), (tile.StatusNew.activeSelf, tile.StatusReady.activeSelf, tile.TileButton.GetComponent<Button>().interactable));
 		Assert.Equal((true, false, false), (tile3D.StatusNew.activeSelf, tile3D.StatusReady.activeSelf, tile3D.Cover.activeSelf));

@@ -39,7 +39,7 @@ public class ContentRules : Harness
 	}
 
 	[Fact]
-	public void Rows_DeletedUnavailableImagelessOrBroken_AreLeftOut_OthersNumbered()
+	public void Rows_DeletedUnavailableOrImageless_AreLeftOut_OthersNumbered()
 	{
 		Load(FileUrl(Folder(
 			Video("a", "<deleted/>"),
@@ -51,8 +51,8 @@ public class ContentRules : Harness
 			Video("no-book-link", "", Images, ""),
 			Video("b", "<deleted>no</deleted>"))));
 
-		Assert.Equal(new[] { "a", "only-on-android", "b" }, MainController.Files.Select(f => f.id));
-		Assert.Equal(new[] { 0, 1, 2 }, MainController.Files.Select(f => f.idx));
+		Assert.Equal(new[] { "a", "only-on-android", "no-book-link", "b" }, MainController.Files.Select(f => f.id));
+		Assert.Equal(new[] { 0, 1, 2, 3 }, MainController.Files.Select(f => f.idx));
 		Assert.Equal(new[] { "About" }, MainController.About.Select(e => e.Text));
 		Assert.True(File.Exists(Path.Combine(Data, "catalogue.xml")));
 	}

@@ -68,7 +68,7 @@ public class ManagedFileRules : Harness
 	[InlineData(P.Vive, 4096, "h.mp4", 30, "Video 360 Stereo")]
 	[InlineData(P.Android, 4096, "m.mp4", 20, "Video 360 Stereo")]
 	[InlineData(P.Android, 1024, "l.mp4", 10, "Video 360 Mono")]
-	[InlineData(P.IOS, 4096, null, 0, null)]
+	[InlineData(P.IOS, 4096, "m.mp4", 20, "Video 360 Stereo")]
 	public void FileSizeAndType_FollowThePlatform(P platform, int memoryMB, string file, long sizeMB, string type)
 	{
 		MainController.Platform = platform;
@@ -76,5 +76,13 @@ public class ManagedFileRules : Harness
 		ManagedFile f = Row("type", "Video 360 Stereo", "file-h", "h.mp4", "size-mb-h", "30", "file-m", "m.mp4",
 			"size-mb-m", "20", "file-l", "l.mp4", "size-mb-l", "10");
 		Assert.Equal((file, sizeMB, type, "http://127.0.0.1/" + file), (f.file, f.sizeMB, f.type, f.url));
+	}
+
+	[Fact]
+	public void ACopy_SwitchesItsVideoFileInTheSameFolders()
+	{
+		ManagedFile copy = new ManagedFile(Row("id", "a", "file-m", "a.mp4"));
+		copy.UpdateVideoFile("b.mp4");
+		Assert.Equal(("http://127.0.0.1/b.mp4", Data + "/b.mp4", Data + "/cache/b.mp4"), (copy.url, copy.path, copy.cache));
 	}
 }

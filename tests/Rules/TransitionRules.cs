@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// SceneTransition: a request made while a fade runs is dropped, not queued.
+// SceneTransition: a request made while a fade runs is dropped, not queued; fades run while time is frozen.
 public class TransitionRules : Harness
 {
 	[Fact]
@@ -36,5 +36,17 @@ public class TransitionRules : Harness
 		Assert.True(Until(() => !SceneTransition.Fading));
 		Frames(1);
 		Assert.Equal("Menu2D", SceneManager.GetActiveScene().name);
+		Assert.DoesNotContain("Exception", Log);   // the copy each scene brings goes quietly
+	}
+
+	[Fact]
+	public void Fades_RunOnRealTime_WhileTimeIsFrozen()
+	{
+		Scene("Start", () => Build.SceneTransitionObject());
+		Frames(1);
+		Time.timeScale = 0f;   // the headset is off
+		SceneTransition.SceneFadeIn(0.5f, 1f, Color.black);
+		Run(2);
+		Assert.False(SceneTransition.Fading);
 	}
 }

@@ -13,6 +13,16 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
+	// Waits for unscaled time, which a timeScale of 0 does not stop; the coroutine steps it each frame.
+	public sealed class WaitForSecondsRealtime : IEnumerator
+	{
+		readonly float until;
+		public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return Time.unscaledTime < until; }
+		public void Reset() { }
+	}
+
 	// Base of the engine's asynchronous operations (a web request's operation derives from it).
 	public class AsyncOperation : YieldInstruction
 	{

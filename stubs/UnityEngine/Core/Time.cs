@@ -6,6 +6,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
+		public static float unscaledTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
 		public static float maximumDeltaTime = 1f / 3f;
@@ -14,13 +15,14 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = dt;
+			unscaledTime += dt;
 			deltaTime = Mathf.Min(dt, maximumDeltaTime) * timeScale;
 			time += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = 0f;
+			time = deltaTime = unscaledDeltaTime = unscaledTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 			maximumDeltaTime = 1f / 3f;
