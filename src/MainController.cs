@@ -284,14 +284,8 @@ public class MainController : MonoBehaviour {
             Dictionary<string, string> item = new Dictionary<string, string>();
             foreach (XmlNode key in row.SelectNodes("*")) item[key.Name] = key.InnerText;
 
-            ManagedFile file;
-            try {
-                file = new ManagedFile(files.Count, item, MainConfig.ContentUrl, basePath,
-                    Application.streamingAssetsPath + "/", Application.temporaryCachePath + "/");
-            } catch (System.Exception e) {
-                Debug.LogError("MainController LoadFiles row left out: " + e.Message);
-                continue;
-            }
+            ManagedFile file = new ManagedFile(files.Count, item, MainConfig.ContentUrl, basePath,
+                Application.streamingAssetsPath + "/", Application.temporaryCachePath + "/");
 
             if (file.IsDeleted() || !file.IsAvailable()) {
                 Debug.Log("MainController LoadFiles left out (deleted or unavailable): " + file.id);
