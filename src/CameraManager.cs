@@ -119,7 +119,7 @@ public class CameraManager : MonoBehaviour {
 
 		// The null check makes later scenes reuse the rig created by the first CameraManager.
 		if (MainController.VRPublishMode == MainController.VRPublishModes.Cardboard && CameraCBBase == null) {
-			CameraCBBase = (GameObject)Instantiate(CameraCBPrefab);
+			CameraCBBase = Instantiate(CameraCBPrefab);
 			DontDestroyOnLoad(CameraCBBase);
 			CameraCBHead = CameraCBBase.transform.FindChild("Head").FindChild("Main Camera").gameObject;
 

@@ -180,7 +180,7 @@ public class DynamicLayoutManager : MonoBehaviour
 			}
 			else if(Element.Type == DynamicLayoutElement.Types.TextLink && !DisableLinks)
 			{
-				GameObject go = (GameObject)Instantiate(TextLink[Element.FontId]);
+				GameObject go = Instantiate(TextLink[Element.FontId]);
 
 				if(InitAsTransparent)
 					SetAlphaValue(go.transform, 0.0f);
@@ -225,7 +225,7 @@ public class DynamicLayoutManager : MonoBehaviour
 			}
 			else if(Element.Type == DynamicLayoutElement.Types.ImageLink && !DisableLinks)
 			{
-				GameObject go = (GameObject)Instantiate(ImageLink);
+				GameObject go = Instantiate(ImageLink);
 
 				if(InitAsTransparent)
 					SetAlphaValue(go.transform, 0.0f);
@@ -247,7 +247,7 @@ public class DynamicLayoutManager : MonoBehaviour
 			else if(Element.Type == DynamicLayoutElement.Types.Image ||
 				(DisableLinks && Element.Type == DynamicLayoutElement.Types.ImageLink))
 			{
-				GameObject go = (GameObject)Instantiate(Image);
+				GameObject go = Instantiate(Image);
 
 				if(InitAsTransparent)
 					SetAlphaValue(go.transform, 0.0f);

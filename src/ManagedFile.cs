@@ -381,7 +381,7 @@ public class ManagedFile {
 
             if (sizeMB > 1000) {
                 float s = Mathf.Floor((float)(sizeMB / 100));
-                float sss = Mathf.Floor((float)(sp / 10));
+                float sss = Mathf.Floor(sp / 10);
                 return (sss / 100) + " / " + (s / 10) + " GB";
             } else {
                 return Mathf.Floor(sp) + " / " + sizeMB + " MB";

@@ -96,7 +96,7 @@ public class SceneTransition : MonoBehaviour
 
         // The cover prefab must have a child named "Cover" with an Image. Both covers outlive
         // scene loads and stay hidden until a fade starts.
-        CoverCanvas = GameObject.Instantiate(CoverPrefab) as GameObject;
+        CoverCanvas = GameObject.Instantiate(CoverPrefab);
         DontDestroyOnLoad(CoverCanvas);
 
         Cover = CoverCanvas.transform.FindChild("Cover").gameObject;
@@ -105,7 +105,7 @@ public class SceneTransition : MonoBehaviour
 		CoverCanvas.SetActive(false);
         Cover.SetActive(false);
 
-		CoverCube = GameObject.Instantiate(CoverCubePrefab) as GameObject;
+		CoverCube = GameObject.Instantiate(CoverCubePrefab);
         DontDestroyOnLoad(CoverCube);
 
         CoverCube.SetActive(false);

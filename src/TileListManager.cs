@@ -143,7 +143,7 @@ public class TileListManager : MonoBehaviour
         for(int i=0; i<MainController.Files.Length; i++) {    	    	
         	ManagedFile file = new ManagedFile(MainController.Files[i]);
         	yield return file.thumbLargeImage.LoadSprite(this, true);
-            GameObject newTile = Instantiate(Tile) as GameObject;
+            GameObject newTile = Instantiate(Tile);
             RectTransform NewTileTransform = newTile.GetComponent<RectTransform>();
             TileManager NewTileManager = newTile.GetComponent<TileManager>();
             NewTileManager.Idx = file.idx;
@@ -193,7 +193,7 @@ public class TileListManager : MonoBehaviour
 	/// </summary>
 	public void SnapTo(RectTransform target)  {
 		SceneManager2D.CurrentBackAction = SceneManager2D.CurrentBackActions.CloseTile;
-	    snapTarget = (RectTransform)target;
+	    snapTarget = target;
 	    snapTargetTileManager = snapTarget.GetComponent<TileManager>();	    
 	    ScrollMaskRect.vertical = false;
 	    TileBackButton.SetActive(true);

@@ -41,7 +41,7 @@ public class TileListManager3D : MonoBehaviour
 	public IEnumerator CreateTiles() {
 		int tileTotal = MainController.Files.Length;
 		// E.g. 17 files gives ceil(17/8) = 3 pages; the last page holds 1 tile.
-		TotalPages = (int)Mathf.Ceil((float)tileTotal / (float)tilesPerPage);
+		TotalPages = (int)Mathf.Ceil((float)tileTotal / tilesPerPage);
 		int counter = 0;
 		ManagedFile[] files = MainController.Files;
 		for(int page = 0; page < TotalPages; page++) {
@@ -56,7 +56,7 @@ public class TileListManager3D : MonoBehaviour
 				ManagedFile file = new ManagedFile(files[counter]);
 				yield return file.thumbImage.LoadSprite(this, true);
 				yield return file.still360Image.LoadTexture(this);
-				GameObject newTile = Instantiate(Tile) as GameObject;
+				GameObject newTile = Instantiate(Tile);
 				Tile3DManager NewTile3DManager = newTile.GetComponent<Tile3DManager>();
 				NewTile3DManager.TileData = file;
 				newTile.transform.SetParent(pageGO.transform, false);

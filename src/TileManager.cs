@@ -218,19 +218,19 @@ public class TileManager : MonoBehaviour {
                 // tween runs from the closed values toward the current ones.
                 vector2.y = -ImageHeight + detailsEndSize.y;
                 DetailsRect.offsetMin = vector2;
-                DetailsEasyTween.animationParts.SizePropetiesAnim.StartSizeMax = (Vector3)(DetailsRect.offsetMax + detailsStartDiff);
-                DetailsEasyTween.animationParts.SizePropetiesAnim.EndSizeMax = (Vector3)(DetailsRect.offsetMax);
-                DetailsEasyTween.animationParts.SizePropetiesAnim.StartSizeMin = (Vector3)(DetailsRect.offsetMin + detailsEndDiff);
-                DetailsEasyTween.animationParts.SizePropetiesAnim.EndSizeMin = (Vector3)(DetailsRect.offsetMin);
+                DetailsEasyTween.animationParts.SizePropetiesAnim.StartSizeMax = DetailsRect.offsetMax + detailsStartDiff;
+                DetailsEasyTween.animationParts.SizePropetiesAnim.EndSizeMax = DetailsRect.offsetMax;
+                DetailsEasyTween.animationParts.SizePropetiesAnim.StartSizeMin = DetailsRect.offsetMin + detailsEndDiff;
+                DetailsEasyTween.animationParts.SizePropetiesAnim.EndSizeMin = DetailsRect.offsetMin;
 
                 //Status Animation Open
                 vector2.x = DetailsRect.offsetMin.x;
                 vector2.y = -ImageHeight + detailsEndSize.y;
                 StatusRect.offsetMin = vector2;
-                StatusEasyTween.animationParts.SizePropetiesAnim.StartSizeMax = (Vector3)(DetailsRect.offsetMax + detailsStartDiff);
-                StatusEasyTween.animationParts.SizePropetiesAnim.EndSizeMax = (Vector3)(DetailsRect.offsetMax);
-                StatusEasyTween.animationParts.SizePropetiesAnim.StartSizeMin = (Vector3)(DetailsRect.offsetMin + detailsEndDiff);
-                StatusEasyTween.animationParts.SizePropetiesAnim.EndSizeMin = (Vector3)(DetailsRect.offsetMin);
+                StatusEasyTween.animationParts.SizePropetiesAnim.StartSizeMax = DetailsRect.offsetMax + detailsStartDiff;
+                StatusEasyTween.animationParts.SizePropetiesAnim.EndSizeMax = DetailsRect.offsetMax;
+                StatusEasyTween.animationParts.SizePropetiesAnim.StartSizeMin = DetailsRect.offsetMin + detailsEndDiff;
+                StatusEasyTween.animationParts.SizePropetiesAnim.EndSizeMin = DetailsRect.offsetMin;
             }
             else
             {
@@ -240,19 +240,19 @@ public class TileManager : MonoBehaviour {
                 // the opposite direction to the open case.
                 vector2.y = -ImageHeight + detailsStartSize.y;
                 DetailsRect.offsetMin = vector2;
-                DetailsEasyTween.animationParts.SizePropetiesAnim.StartSizeMax = (Vector3)(DetailsRect.offsetMax);
-                DetailsEasyTween.animationParts.SizePropetiesAnim.EndSizeMax = (Vector3)(DetailsRect.offsetMax - detailsStartDiff);
-                DetailsEasyTween.animationParts.SizePropetiesAnim.StartSizeMin = (Vector3)(DetailsRect.offsetMin);
-                DetailsEasyTween.animationParts.SizePropetiesAnim.EndSizeMin = (Vector3)(DetailsRect.offsetMin - detailsEndDiff);
+                DetailsEasyTween.animationParts.SizePropetiesAnim.StartSizeMax = DetailsRect.offsetMax;
+                DetailsEasyTween.animationParts.SizePropetiesAnim.EndSizeMax = DetailsRect.offsetMax - detailsStartDiff;
+                DetailsEasyTween.animationParts.SizePropetiesAnim.StartSizeMin = DetailsRect.offsetMin;
+                DetailsEasyTween.animationParts.SizePropetiesAnim.EndSizeMin = DetailsRect.offsetMin - detailsEndDiff;
 
                 //Status Animation Closed
                 vector2.x = DetailsRect.offsetMin.x;
                 vector2.y = -ImageHeight + detailsStartSize.y;
                 StatusRect.offsetMin = vector2;
-                StatusEasyTween.animationParts.SizePropetiesAnim.StartSizeMax = (Vector3)(DetailsRect.offsetMax);
-                StatusEasyTween.animationParts.SizePropetiesAnim.EndSizeMax = (Vector3)(DetailsRect.offsetMax - detailsStartDiff);
-                StatusEasyTween.animationParts.SizePropetiesAnim.StartSizeMin = (Vector3)(DetailsRect.offsetMin);
-                StatusEasyTween.animationParts.SizePropetiesAnim.EndSizeMin = (Vector3)(DetailsRect.offsetMin - detailsEndDiff);
+                StatusEasyTween.animationParts.SizePropetiesAnim.StartSizeMax = DetailsRect.offsetMax;
+                StatusEasyTween.animationParts.SizePropetiesAnim.EndSizeMax = DetailsRect.offsetMax - detailsStartDiff;
+                StatusEasyTween.animationParts.SizePropetiesAnim.StartSizeMin = DetailsRect.offsetMin;
+                StatusEasyTween.animationParts.SizePropetiesAnim.EndSizeMin = DetailsRect.offsetMin - detailsEndDiff;
             }
 
             //Tile Button Align to Image
