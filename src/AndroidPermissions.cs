@@ -55,19 +55,19 @@ public class AndroidPermissions : MonoBehaviour
 		// showAppSettings.
 		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
-		string s = activity.Call<string> ("checkPermission", activity, 0);
-		Debug.Log ("AndroidPermissions CheckPermission " + s);
+		string permissionState = activity.Call<string> ("checkPermission", activity, 0);
+		Debug.Log ("AndroidPermissions CheckPermission " + permissionState);
 		// PreloadCB takes precedence; if neither preloader is assigned, a granted permission does
 		// nothing.
-		if (s == PERMISSION_GRANTED) {
+		if (permissionState == PERMISSION_GRANTED) {
 			if (PreloadCB != null) {
 				PreloadCB.ContinueLoading ();
 			} else if (PreloadGVR != null) {
 				PreloadGVR.ContinueLoading ();
 			}
-		} else if (s == PERMISSION_BLOCKED_OR_NEVER_ASKED) {
+		} else if (permissionState == PERMISSION_BLOCKED_OR_NEVER_ASKED) {
 			ShowPermissionsBlockedPrompt ();
-		} else if (s == PERMISSION_DENIED) {
+		} else if (permissionState == PERMISSION_DENIED) {
 			ShowPermissionDeniedPrompt ();
 		} else {
 			ShowPermissionPrompt ();

@@ -117,7 +117,7 @@ public class ButtonKnobMananger : MonoBehaviour, IBeginDragHandler, IEndDragHand
 	public void OnEndDrag (PointerEventData e)
 	{
 		// Dropping the knob animates slowly to whichever side it is nearer to.
-		if (this.GetButtonStateStateFromPosition()) {
+		if (this.GetButtonStateFromPosition()) {
 			this.SetOn(ButtonSpeed.Slow);
 		} else {
 			this.SetOff(ButtonSpeed.Slow);
@@ -197,7 +197,7 @@ public class ButtonKnobMananger : MonoBehaviour, IBeginDragHandler, IEndDragHand
 	/// Uses the dot width, not the track width, as the scale. Example: offsetMin.x -100 with
 	/// maskWidth 300 and dotWidth 100 gives |-0.5 + 1| = 0.5, not above 0.5, so off.
 	/// </summary>
-	bool GetButtonStateStateFromPosition ()
+	bool GetButtonStateFromPosition ()
 	{
 		return Mathf.Abs (ButtonKnob.offsetMin.x / (maskWidth - dotWidth) + 1) > 0.5f;
 	}

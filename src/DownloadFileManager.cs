@@ -192,9 +192,9 @@ public class DownloadFileManager : MonoBehaviour {
         return null;
     }
 
-    private static void DeleteFile(string p) {
-        if (File.Exists(p)) {
-            File.Delete(p);
+    private static void DeleteFile(string path) {
+        if (File.Exists(path)) {
+            File.Delete(path);
         }
     }
 

@@ -37,11 +37,11 @@ public class FPSGraph : MonoBehaviour
     int counterText;
 
     //Frame Rate
-    int LastVal;
+    int lastFramerate;
 
     //Percentages
-    float FGP;
-    float FOP;
+    float goodFraction;
+    float okFraction;
 
     //Texture
     Texture2D texture;
@@ -56,8 +56,8 @@ public class FPSGraph : MonoBehaviour
         framesArr = new int[frameLimit];
 
         // Color thresholds as fractions of the maximum, e.g. 58/60 is about 0.967.
-        FGP = (float)FramerateGood / FramerateMax;
-        FOP = (float)FramerateOk / FramerateMax;
+        goodFraction = (float)FramerateGood / FramerateMax;
+        okFraction = (float)FramerateOk / FramerateMax;
     }
 
 
@@ -73,7 +73,7 @@ public class FPSGraph : MonoBehaviour
             // gives 58.
             int val = Mathf.CeilToInt(counter / (time));
             framesArr[idx] = val;
-            LastVal = val;
+            lastFramerate = val;
 
             counter = 0;
             time = 0;
@@ -86,7 +86,7 @@ public class FPSGraph : MonoBehaviour
         if (counterText >= counterTextRate)
         {
             counterText = 0;
-            Text.text = LastVal.ToString();
+            Text.text = lastFramerate.ToString();
 
             //Draw texture
             int height = texture.height;
@@ -105,9 +105,9 @@ public class FPSGraph : MonoBehaviour
                     {
                         // Colors the whole bar by its value, not by its height; values above the
                         // maximum fill the column.
-                        if (val > FGP)
+                        if (val > goodFraction)
                             texture.SetPixel(i, j, Color.green);
-                        else if (val > FOP)
+                        else if (val > okFraction)
                             texture.SetPixel(i, j, Color.gray);
                         else
                             texture.SetPixel(i, j, Color.red);

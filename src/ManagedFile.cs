@@ -210,13 +210,9 @@ public class ManagedFile {
 
         // TryParse leaves 0 on empty or non-numeric text, and 0 makes getSizeText and
         // getProgressText return empty.
-        long sm = 0;
-        long.TryParse(size, out sm);
-        sizeMB = sm;
+        long.TryParse(size, out sizeMB);
 
-        float ds = 0;
-        float.TryParse(duration, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ds);
-        durationSec = ds;
+        float.TryParse(duration, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out durationSec);
     }
 
 
@@ -360,8 +356,8 @@ public class ManagedFile {
         if (sizeMB > 0) {
 
             if (sizeMB > 1000) {
-                float s = Mathf.Floor((float)(sizeMB / 100));
-                return (s / 10) + " GB";
+                float sizeHundredsMB = Mathf.Floor((float)(sizeMB / 100));
+                return (sizeHundredsMB / 10) + " GB";
             } else {
                 return sizeMB + " MB";
             }
@@ -371,20 +367,20 @@ public class ManagedFile {
     }
 
     /// <summary>
-    /// prog is a 0..1 fraction. For 2345 MB at 0.5, sp is 1172.5, giving "11.72 / 2.3 GB" (the
-    /// numerator keeps two decimals); at 500 MB it gives "250 / 500 MB".
+    /// prog is a 0..1 fraction. For 2345 MB at 0.5, progressMB is 1172.5, giving "1.17 / 2.3 GB"
+    /// (the numerator keeps two decimals); at 500 MB it gives "250 / 500 MB".
     /// </summary>
     public string getProgressText(float prog) {
         if (sizeMB > 0) {
 
-            float sp = prog * sizeMB;
+            float progressMB = prog * sizeMB;
 
             if (sizeMB > 1000) {
-                float s = Mathf.Floor((float)(sizeMB / 100));
-                float sss = Mathf.Floor(sp / 10);
-                return (sss / 100) + " / " + (s / 10) + " GB";
+                float sizeHundredsMB = Mathf.Floor((float)(sizeMB / 100));
+                float progressTensMB = Mathf.Floor(progressMB / 10);
+                return (progressTensMB / 100) + " / " + (sizeHundredsMB / 10) + " GB";
             } else {
-                return Mathf.Floor(sp) + " / " + sizeMB + " MB";
+                return Mathf.Floor(progressMB) + " / " + sizeMB + " MB";
             }
 
         } else {
@@ -462,8 +458,8 @@ public class ManagedFile {
         return ManagedFile.DownloadStatus.Downloading;
     }
 
-    private bool isFileDownloaded(string f) {
-        return System.IO.File.Exists(f);
+    private bool isFileDownloaded(string path) {
+        return System.IO.File.Exists(path);
     }
 
     //Err-Tolerant method to fetch Values from Video Info

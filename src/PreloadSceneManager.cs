@@ -25,10 +25,10 @@ public class PreloadSceneManager : MonoBehaviour {
             if (Application.internetReachability == NetworkReachability.NotReachable || Application.internetReachability != NetworkReachability.ReachableViaLocalAreaNetwork) {
                 ShowNoConnection();
             } else {
-                StartCoroutine(init());
+                StartCoroutine(LoadMenu3DAfterIntro());
             }
         } else {
-            StartCoroutine(init());
+            StartCoroutine(LoadMenu3DAfterIntro());
         }
     }
 
@@ -41,13 +41,13 @@ public class PreloadSceneManager : MonoBehaviour {
         NoConnectionPopup.GetComponent<EasyTween>().OpenCloseObjectAnimation();
         NoConnectionPopup.transform.FindChild("Box").GetComponent<EasyTween>().OpenCloseObjectAnimation();
         // StartTime is not reset, so a long stay on the popup means no further intro wait.
-        StartCoroutine (init()); //Shortify the Intro
+        StartCoroutine (LoadMenu3DAfterIntro()); //Shortify the Intro
     }
 
     /// <summary>
     /// Holds the splash until IntroMinDuration has passed since Start, then loads the 3D menu.
     /// </summary>
-    IEnumerator init() {
+    IEnumerator LoadMenu3DAfterIntro() {
         while (Time.time - StartTime < IntroMinDuration) yield return null;
         SceneTransition.LoadLevelMenu3DStart(1f, 1f, 0.5f, Color.black);
     }

@@ -15,7 +15,7 @@ public class ReticleIconManager: MonoBehaviour {
     public GameObject GazeFG;
     public Color DefaultOuterColour;
     public Color DefaultInnerColour;
-    private float TargetAlpha = 0;
+    private float currentAlpha = 0;
 
     public void SetDefault() {
         DefaultOuter.SetActive(true);
@@ -33,12 +33,12 @@ public class ReticleIconManager: MonoBehaviour {
     }
 
     /// <summary>
-    /// Eases toward a each call: with divider 4, alpha goes 0 to 0.25 for a = 1. A divider of 1
-    /// jumps straight there; 0 gives infinity or NaN.
+    /// Eases toward targetAlpha each call: with divider 4, alpha goes 0 to 0.25 for targetAlpha = 1.
+    /// A divider of 1 jumps straight there; 0 gives infinity or NaN.
     /// </summary>
-    public void SetAlpha(float a, float TranisitionRateDivider) {
-        TargetAlpha = TargetAlpha + (a - TargetAlpha) / TranisitionRateDivider;
-        DefaultOuter.GetComponent<Image>().color = new Color(DefaultOuterColour.r, DefaultOuterColour.g, DefaultOuterColour.b, DefaultOuterColour.a * TargetAlpha);
-        DefaultInner.GetComponent<Image>().color = new Color(DefaultInnerColour.r, DefaultInnerColour.g, DefaultInnerColour.b, DefaultInnerColour.a * TargetAlpha);
+    public void SetAlpha(float targetAlpha, float transitionRateDivider) {
+        currentAlpha = currentAlpha + (targetAlpha - currentAlpha) / transitionRateDivider;
+        DefaultOuter.GetComponent<Image>().color = new Color(DefaultOuterColour.r, DefaultOuterColour.g, DefaultOuterColour.b, DefaultOuterColour.a * currentAlpha);
+        DefaultInner.GetComponent<Image>().color = new Color(DefaultInnerColour.r, DefaultInnerColour.g, DefaultInnerColour.b, DefaultInnerColour.a * currentAlpha);
     }
 }

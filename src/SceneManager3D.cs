@@ -235,11 +235,11 @@ public class SceneManager3D : MonoBehaviour
 	public void NextDetails()
 	{
 
-		ManagedFile mf = tileListManager3D.GetNextTile();
+		ManagedFile nextTile = tileListManager3D.GetNextTile();
 
 		// SelectedTile is replaced before logging and before the transition, so both refer to the
 		// new tile.
-		tileListManager3D.SelectedTile = mf;
+		tileListManager3D.SelectedTile = nextTile;
 
 		tileListManager3D.SelectedTile.HasViewedDetails = true;
 
@@ -250,15 +250,15 @@ public class SceneManager3D : MonoBehaviour
 
 		// Falls back to DefaultDetailTexture when the still image is not valid. Details is both
 		// hidden and shown because the panel stays while its content changes.
-		if (mf.still360Image.IsValid)
+		if (nextTile.still360Image.IsValid)
 		{
 			SphereTransition.TransitionDetails(
 				SphereMono, SphereMonoIn, SphereMonoOut,
-				mf.still360Image.LoadedTexture2D, 
+				nextTile.still360Image.LoadedTexture2D, 
 				Main, UICover, 
 				new GameObject[] {Details},
 				new GameObject[] {Details},
-				Details, mf);
+				Details, nextTile);
 		}
 		else
 		{
@@ -268,7 +268,7 @@ public class SceneManager3D : MonoBehaviour
 				Main, UICover, 
 				new GameObject[] {Details},
 				new GameObject[] {Details},
-				Details, mf);
+				Details, nextTile);
 		}
 
 	}
@@ -276,9 +276,9 @@ public class SceneManager3D : MonoBehaviour
 	public void PrevDetails()
 	{
 
-		ManagedFile fi = tileListManager3D.GetPrevTile();
+		ManagedFile prevTile = tileListManager3D.GetPrevTile();
 
-		tileListManager3D.SelectedTile = fi;
+		tileListManager3D.SelectedTile = prevTile;
 
 	    CustomUnityAnalytics.LogSceneEnter("Details " + tileListManager3D.SelectedTile.logID);
 
@@ -287,17 +287,17 @@ public class SceneManager3D : MonoBehaviour
 
 		tileListManager3D.UpdateTilesStatus();
 
-		if (fi.still360Image.IsValid)
+		if (prevTile.still360Image.IsValid)
 		{
 
 
 			SphereTransition.TransitionDetails(
 				SphereMono, SphereMonoIn, SphereMonoOut,
-				fi.still360Image.LoadedTexture2D, 
+				prevTile.still360Image.LoadedTexture2D, 
 				Main, UICover, 
 				new GameObject[] {Details},
 				new GameObject[] {Details},
-				Details, fi);
+				Details, prevTile);
 		}
 		else
 		{
@@ -307,7 +307,7 @@ public class SceneManager3D : MonoBehaviour
 				Main, UICover, 
 				new GameObject[] {Details},
 				new GameObject[] {Details},
-				Details, fi);
+				Details, prevTile);
 		}
 	}
 	//END

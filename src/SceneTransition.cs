@@ -715,11 +715,11 @@ public class SceneTransition : MonoBehaviour
 
 		// Requires an object named "Scripts" with VideoPlayerSceneMananger in the VideoPlayer
 		// scene, found one frame after the load.
-		VideoPlayerSceneMananger VP = GameObject.Find("Scripts").GetComponent<VideoPlayerSceneMananger>();
+		VideoPlayerSceneMananger videoPlayerSceneManager = GameObject.Find("Scripts").GetComponent<VideoPlayerSceneMananger>();
 
 		if(TargetVideo != null)
 		{
-	        VP.Init(TargetVideo);
+	        videoPlayerSceneManager.Init(TargetVideo);
 		}
 
 		// One more frame after Init before the cover is lifted.

@@ -26,22 +26,22 @@ public class Tile3DCategoryManager : MonoBehaviour {
 
     public void UpdateStatus ()
     {
-        ManagedFile.Status ss = Category.GetStatus();
+        ManagedFile.Status status = Category.GetStatus();
 
         // Only Default shows the cover; any unknown status hides all three overlays.
-        if(ss == ManagedFile.Status.Default) {
+        if(status == ManagedFile.Status.Default) {
             StatusNew.SetActive(false);
             StatusReady.SetActive(false);
             Cover.SetActive(true);
         }else 
 
-        if(ss == ManagedFile.Status.New) {
+        if(status == ManagedFile.Status.New) {
             StatusNew.SetActive(true);
             StatusReady.SetActive(false);
             Cover.SetActive(false);
         }else 
 
-        if(ss == ManagedFile.Status.Ready) {
+        if(status == ManagedFile.Status.Ready) {
             StatusNew.SetActive(false);
             StatusReady.SetActive(true);
             Cover.SetActive(false);

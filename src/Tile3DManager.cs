@@ -70,9 +70,9 @@ public class Tile3DManager : MonoBehaviour
 	/// Recursively applies alpha to this transform and every descendant. At zero, mesh renderers
 	/// are switched off and the colour is left as is.
 	/// </summary>
-	private void SetAlphaValue(Transform _objectToSetAlpha, float _counterTween) {
-		MeshRenderer meshRenderer = _objectToSetAlpha.GetComponent<MeshRenderer>();
-		if(_counterTween == 0f && meshRenderer) {
+	private void SetAlphaValue(Transform obj, float alpha) {
+		MeshRenderer meshRenderer = obj.GetComponent<MeshRenderer>();
+		if(alpha == 0f && meshRenderer) {
 			meshRenderer.enabled = false;
 		} else {
 			if(meshRenderer) {
@@ -80,22 +80,22 @@ public class Tile3DManager : MonoBehaviour
 			}
 			// A UI graphic takes priority; MaterialManager is used only when no MaskableGraphic is
 			// on the object.
-			if(_objectToSetAlpha.GetComponent<MaskableGraphic>()) {
-				MaskableGraphic mg = _objectToSetAlpha.GetComponent<MaskableGraphic>();
+			if(obj.GetComponent<MaskableGraphic>()) {
+				MaskableGraphic mg = obj.GetComponent<MaskableGraphic>();
 				Color tempColor = mg.color;
-				tempColor.a = _counterTween;
+				tempColor.a = alpha;
 				mg.color = tempColor;
-			} else if(_objectToSetAlpha.GetComponent<MaterialManager>()) {		
-			    Color tempColor = _objectToSetAlpha.GetComponent<MaterialManager>().Color;
-			    tempColor.a = _counterTween;
-			    _objectToSetAlpha.GetComponent<MaterialManager>().Color = tempColor;
+			} else if(obj.GetComponent<MaterialManager>()) {		
+			    Color tempColor = obj.GetComponent<MaterialManager>().Color;
+			    tempColor.a = alpha;
+			    obj.GetComponent<MaterialManager>().Color = tempColor;
 			}
 		}
 		
-		if(_objectToSetAlpha.childCount > 0) {
-			for (int childNo=0; childNo<_objectToSetAlpha.childCount; childNo++) {
-				Transform child = _objectToSetAlpha.GetChild(childNo);
-				SetAlphaValue(child, _counterTween);
+		if(obj.childCount > 0) {
+			for (int childNo=0; childNo<obj.childCount; childNo++) {
+				Transform child = obj.GetChild(childNo);
+				SetAlphaValue(child, alpha);
 			}
 		}
 	}

@@ -78,9 +78,9 @@ public class TileCategoryManager : MonoBehaviour
 		vector2.x = width;
 		vector2.y = height;
 		BaseSize = vector2;
-		Image ImageImage = Image.transform.FindChild("Image").GetComponent<Image>();
-		BaseImageWidth = ImageImage.mainTexture.width;
-		BaseImageHeight = ImageImage.mainTexture.height;
+		Image childImage = Image.transform.FindChild("Image").GetComponent<Image>();
+		BaseImageWidth = childImage.mainTexture.width;
+		BaseImageHeight = childImage.mainTexture.height;
 		// Stores the gap between the bottom-left and top-right offsets; its y is re-added when
 		// details are moved below the image.
 		detailsStartSize = DetailsRect.offsetMin - DetailsRect.offsetMax;

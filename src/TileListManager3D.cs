@@ -90,23 +90,23 @@ public class TileListManager3D : MonoBehaviour
 	
 	private Pose GetTilePositionDynamic(int i, int total) {
 		Vector3 position = Vector3.zero;
-		float tileSizeX = 0.95f;
-		float tileSizeY = 1.3f;
-		int cut;
+		float rowHeight = 0.95f;
+		float columnWidth = 1.3f;
+		int maxTilesPerRow;
 		// Five or six tiles use rows of 3, anything else rows of 4. E.g. 6 gives two rows of 3.
 		if(total == 5 || total == 6) {
-			cut = 3;
+			maxTilesPerRow = 3;
 		} else {
-			cut = 4;
+			maxTilesPerRow = 4;
 		}
-		int j = (int)Mathf.Floor(i / cut);
-		int totalPages = (int)Mathf.Ceil((float)total / cut);
-		int numTilesPerRow = Mathf.Min(cut, total - j * cut);
+		int row = (int)Mathf.Floor(i / maxTilesPerRow);
+		int rowCount = (int)Mathf.Ceil((float)total / maxTilesPerRow);
+		int numTilesPerRow = Mathf.Min(maxTilesPerRow, total - row * maxTilesPerRow);
 		Vector3 center = Vector3.zero;
-		center.x = (-numTilesPerRow / 2f) * tileSizeY + tileSizeY / 2f;
-		center.y = (totalPages / 2f) * tileSizeX;
-		position.x = (i % cut) * tileSizeY + center.x;
-		position.y = -Mathf.Floor(i / cut) * tileSizeX + center.y; 
+		center.x = (-numTilesPerRow / 2f) * columnWidth + columnWidth / 2f;
+		center.y = (rowCount / 2f) * rowHeight;
+		position.x = (i % maxTilesPerRow) * columnWidth + center.x;
+		position.y = -Mathf.Floor(i / maxTilesPerRow) * rowHeight + center.y; 
 		// Pose scale is zero, but only position is applied by the caller.
 		return new Pose(position, Quaternion.identity, Vector3.zero);
 	}

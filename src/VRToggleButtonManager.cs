@@ -39,7 +39,7 @@ public class VRToggleButtonManager : MonoBehaviour
             }
             // Progress runs 0..1, where 0 is the 3D end and 1 is the 2D end; TwoD moves it up and
             // ThreeD moves it down, at 1/TransitionDuration per second.
-            float progress_prev = Progress;
+            float unclampedProgress = Progress;
             // Keeping the unclamped value lets the check below see whether clamping changed
             // anything.
             Progress = Mathf.Clamp01(Progress);
@@ -53,7 +53,7 @@ public class VRToggleButtonManager : MonoBehaviour
             Bar.anchoredPosition = new Vector2(barpos, Bar.anchoredPosition.y);
 
             // Check if still transitioning
-            if (progress_prev != Progress)
+            if (unclampedProgress != Progress)
             {
                 NeedTransition = false;
             }

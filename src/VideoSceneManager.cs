@@ -480,8 +480,8 @@ public class VideoPlayerSceneMananger : MonoBehaviour
             // yaw (from +Z, clockwise), the same kind as eulerAngles.y. For example, -90 becomes
             // 180.
             angle = (450 - (angle + 180)) % 360;
-            float temp = Camera.main.transform.eulerAngles.y - angle;
-            PauseMenuHolder.transform.RotateAround(Vector3.zero, Vector3.up, temp);
+            float yawDelta = Camera.main.transform.eulerAngles.y - angle;
+            PauseMenuHolder.transform.RotateAround(Vector3.zero, Vector3.up, yawDelta);
 
             PauseMenu3D.SetActive(true);
             PauseMenu3D.GetComponent<EasyTween>().OpenCloseObjectAnimation();
