@@ -38,9 +38,9 @@ public class ButtonKnobMananger : MonoBehaviour, IBeginDragHandler, IEndDragHand
 		// Widths come from local corners (top-right minus bottom-left), so they ignore parent
 		// scaling.
 		maskWidth = corners [2].x - corners [0].x;
-		ButtonKnob.GetComponent<RectTransform> ().GetLocalCorners (corners);
+		ButtonKnob.GetLocalCorners (corners);
 		trackWidth = corners [2].x - corners [0].x;
-		ButtonKnobDot.GetComponent<RectTransform> ().GetLocalCorners (corners);
+		ButtonKnobDot.GetLocalCorners (corners);
 		dotWidth = corners [2].x - corners [0].x;
 
 		// The knob starts at the stored display mode without animating.

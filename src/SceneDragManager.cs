@@ -6,7 +6,7 @@ using UnityEngine.UI;
 [System.Serializable]
 public class SceneDragManagerEvent : UnityEngine.Events.UnityEvent { }
 
-public class SceneDragManager : MonoBehaviour, IPointerUpHandler, IDragHandler, IPointerDownHandler, IEventSystemHandler, IPointerEnterHandler, IPointerExitHandler {
+public class SceneDragManager : MonoBehaviour, IPointerUpHandler, IDragHandler, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler {
     [SerializeField]
     public SceneDragManagerEvent OnClick;
     public GameObject Sphere;
@@ -38,23 +38,14 @@ public class SceneDragManager : MonoBehaviour, IPointerUpHandler, IDragHandler, 
             if (!isDragged) {
                 OnClick.Invoke();
             }
-            else {
-                
-            }
             isPressed = false;
             isDragged = false;        
         }
     }
 
     public void OnPointerEnter(PointerEventData eventData) {
-        if (Interactable && isPressed) {
-            
-        }
     }
 
     public void OnPointerExit(PointerEventData eventData) {
-        if (Interactable && isPressed) {
-            
-        }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Object = UnityEngine.Object;
-using URandom = UnityEngine.Random;
 
 /// <summary>
 /// Flat-screen menu controller: runs the disclaimer and viewer-choice flow at start, opens and

@@ -83,14 +83,12 @@ public class SceneManager3D : MonoBehaviour
 
 		FadeInOutElements.SetAlphaValue(Main.transform, 0.0f);
 
-	    {
-	        // With a single page the paging control is hidden. The transitions below then leave
-	        // Paging out of their show and hide lists to match.
-	        if (tileListManager3D.TotalPages == 1)
-	        {
-	            Paging.SetActive(false);
-	        }
-	    }
+		// With a single page the paging control is hidden. The transitions below then leave
+		// Paging out of their show and hide lists to match.
+		if (tileListManager3D.TotalPages == 1)
+		{
+			Paging.SetActive(false);
+		}
 
 		CameraManager.EnableCardboardCamera(true);
 

@@ -27,7 +27,7 @@ public class SoundElementData
         this.Position   = new Vector3(float.Parse(split[4], CultureInfo.InvariantCulture), float.Parse(split[5], CultureInfo.InvariantCulture), float.Parse(split[6], CultureInfo.InvariantCulture));
         this.KeyFrameTime = int.Parse(split[7]);
         // Only 1 means muted; any other integer means unmuted.
-        this.Mute = int.Parse(split[8]) == 1 ? true : false;
+        this.Mute = int.Parse(split[8]) == 1;
     }
     public SoundElementData(string Title, string AudioClip, float Volume, float Spacial, Vector3 Position, int KeyFrameTime, bool Mute)
     {

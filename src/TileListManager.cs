@@ -52,15 +52,14 @@ public class TileListManager : MonoBehaviour
     void Update() {
     	if(isReady) {
     		float tilesHeight = 0f;	
-    		float lastTilesHeight = 0f;	    
+    		float lastTileHeight = 0f;	    
 			for(int i=0; i<tiles.Length; i++) {
-				float posy = tilesHeight;
 				vector2.x = tilesRectTransform[i].anchoredPosition.x;
-				vector2.y = posy;
+				vector2.y = tilesHeight;
 				tilesRectTransform[i].anchoredPosition = vector2;
 				tiles[i].SetActive(true);
 				tilesHeight -= tilesTileManager[i].GetHeight();
-				lastTilesHeight = tilesTileManager[i].GetHeight();
+				lastTileHeight = tilesTileManager[i].GetHeight();
 			}
 			
 	    	vector2.x = ScrollRect.sizeDelta.x;
@@ -71,7 +70,7 @@ public class TileListManager : MonoBehaviour
 			
 	    	if(snapTarget != null) {
 	    		// Calculate snapping position
-	    		heightDiff = GetScrollMaskHeight() - lastTilesHeight;
+	    		heightDiff = GetScrollMaskHeight() - lastTileHeight;
 	    		
 	    		// Check if adding heightDiff is needed
 	    		if(GetScrollHeight() + GetTargetTop(snapTarget) < GetScrollMaskHeight()) {
@@ -139,7 +138,6 @@ public class TileListManager : MonoBehaviour
 		tiles = new GameObject[MainController.Files.Length];
 		tilesRectTransform = new RectTransform[MainController.Files.Length];	
 		tilesTileManager = new TileManager[MainController.Files.Length];
-		int counter = 0;
         for(int i=0; i<MainController.Files.Length; i++) {    	    	
         	ManagedFile file = new ManagedFile(MainController.Files[i]);
         	yield return file.thumbLargeImage.LoadSprite(this, true);
@@ -157,10 +155,9 @@ public class TileListManager : MonoBehaviour
 			newTile.SetActive(true);
             NewTileManager.Init();
             tilesHeight -= NewTileManager.GetHeight();
-            tiles[counter] = newTile;
-            tilesRectTransform[counter] = NewTileTransform;
-            tilesTileManager[counter] = NewTileManager;
-            counter++;
+            tiles[i] = newTile;
+            tilesRectTransform[i] = NewTileTransform;
+            tilesTileManager[i] = NewTileManager;
         }
 
 		vector2.x = ScrollRect.sizeDelta.x;

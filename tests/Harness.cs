@@ -19,7 +19,7 @@ using UnityEngine;
 /// </summary>
 public abstract class Harness : IDisposable
 {
-	public const float Dt = 1f / 30f;
+	public const float Dt = ExampleApp.Delta;
 	public static readonly string Repo = RepoPath();
 	public static readonly string Content = Path.Combine(Repo, "stubs", "content");
 

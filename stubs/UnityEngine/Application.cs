@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Application, Screen, SystemInfo, TouchScreenKeyboard and Resources,
+// Stand-in for the Unity engine (UnityEngine): Application, Screen, SystemInfo and TouchScreenKeyboard,
 // whose values the host sets (folders, reachability, orientation, device) and which record what the scripts ask.
 using System;
 using System.Collections.Generic;

@@ -158,7 +158,4 @@ namespace UnityEngine
 			return new AsyncOperation { done = true };
 		}
 	}
-
-	// The scripts only name it (an alias in a using directive).
-	public static class Random { }
 }

@@ -18,9 +18,9 @@ public class Menu3DJobs : Jobs
 		{
 			// six more copies of the first video: nine files on GearVR
 			string xml = File.ReadAllText(Path.Combine(Content, "catalogue.xml"));
-			int a = xml.IndexOf("<video>"), b = xml.IndexOf("</video>") + 8;
-			string copies = string.Concat(Enumerable.Range(0, 6).Select(i => xml.Substring(a, b - a).Replace("<id>v1<", "<id>c" + i + "<")));
-			server.Files["catalogue.xml"] = Encoding.UTF8.GetBytes(xml.Insert(a, copies));
+			int start = xml.IndexOf("<video>"), end = xml.IndexOf("</video>") + 8;
+			string copies = string.Concat(Enumerable.Range(0, 6).Select(i => xml.Substring(start, end - start).Replace("<id>v1<", "<id>c" + i + "<")));
+			server.Files["catalogue.xml"] = Encoding.UTF8.GetBytes(xml.Insert(start, copies));
 			Start("GearVR", server.Url);
 			Assert.True(Until(() => On("Menu/Loading3D"), 20));
 			Assert.False(M.IsLoadingIntroRequired);
